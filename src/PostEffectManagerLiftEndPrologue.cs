@@ -1,0 +1,197 @@
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
+
+
+public class PostEffectManagerLiftEndPrologue : MonoBehaviour
+{
+    private Volume volumeComponent;
+
+    Color white = new Color(1, 1, 1);
+
+    FilmGrain grain;
+    ChromaticAberration chromatic;
+    private ColorAdjustments colorAdjustments;
+    private LensDistortion lensDistortion;
+
+    public bool activate;
+
+    bool color_process;
+    bool color_available;
+    private int color_id;
+    public float velocity = 0.001f;
+
+    float ca_blue = 1f;
+    float ca_green = 1f;
+    float ca_red = 1f;
+
+
+    float lens_value;
+
+    float lens_t = 0;
+
+    float lens_sign = 1;
+    public float lens_velocity = 0.5f;
+    public float lens_min = 0.3f;
+    public float lens_max = 0.5f;
+
+    /// <summary>
+    /// A single colour; set_next_color always wraps back to index 0.
+    /// </summary>
+    Color[] colorAdjustmentsVariants = new Color[]
+       {
+            new Color(0.77f, 0.53f,0.56f),
+       };
+
+    public void color_adjustments(bool activate)
+    {
+        if (activate)
+        {
+            colorAdjustments.active = true;
+            color_process = true;
+            color_available = true;
+        }
+        else
+        {
+            color_process = false;
+            Utils.SetTimeOut(() =>
+            {
+                color_available = false;
+                colorAdjustments.active = false;
+            }, 1f);
+
+        }
+    }
+
+    public void start_process()
+    {
+        // Sets the target colour at once instead of drifting to it, though Update does not drive
+        // the colour unless color_adjustments(true) was called.
+        colorAdjustments.colorFilter.value = colorAdjustmentsVariants[0];
+
+        activate = true;
+        lensDistortion.active = true;
+        colorAdjustments.active = true;
+        chromatic.active = true;
+    }
+
+    /// <summary>
+    /// Runs in Awake so the profile components are found before start_process can be called from
+    /// another script's Start.
+    /// </summary>
+    void Awake()
+    {
+        volumeComponent = GetComponent<Volume>();
+        volumeComponent.profile.TryGet<FilmGrain>(out grain);
+        volumeComponent.profile.TryGet<ChromaticAberration>(out chromatic);
+        volumeComponent.profile.TryGet<LensDistortion>(out lensDistortion);
+        
+
+        if (volumeComponent.profile.TryGet<ColorAdjustments>(out colorAdjustments))
+        {
+            colorAdjustments.colorFilter.value = white;           
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (color_available || color_process)
+        {
+            update_color_process();
+        }
+
+        if (activate)
+            update_lens();
+
+    }
+
+    void update_lens()
+    {
+        lens_t += lens_sign * lens_velocity * Time.deltaTime;
+
+        if (lens_t > 1)
+        {
+            lens_sign = -1;
+        }
+
+        if (lens_t < 0)
+        {
+            lens_sign = 1;
+        }
+
+        // Same ramp-in as the lift version: 0 to lens_min on the first pass, then
+        // lens_min..lens_max.
+        if (lens_value < lens_min)
+        {
+            if (lens_t >= 1)
+            {
+                lens_value = lens_min;
+                lens_t = 0;
+                lens_sign = 1;
+            }
+            else
+                lens_value = Mathf.SmoothStep(0, lens_min, lens_t);
+
+        }
+        else
+            lens_value = Mathf.SmoothStep(lens_min, lens_max, lens_t);
+
+        lensDistortion.intensity.value = lens_value;
+    }
+
+    Color get_cur_color()
+    {
+        if (!color_available)
+            return UnityEngine.Color.white;
+        return colorAdjustmentsVariants[color_id];
+    }
+
+    void update_color_process()
+    {
+        Color cur_color = get_cur_color();
+        if (colorAdjustments.colorFilter.value == cur_color)
+        {
+            set_next_color();
+        }
+        bring_colors();
+    }
+
+    void set_next_color()
+    {
+        color_id += 1;
+
+        if (color_id >= colorAdjustmentsVariants.Length)
+        {
+            color_id = 0;
+        }
+    }
+
+
+    /// <summary>
+    /// Moves a channel a fixed velocity per frame toward the target and snaps once within velocity.
+    /// </summary>
+    void update_color(float cur_value, ref float color)
+    {
+        if (Mathf.Abs(cur_value - color) < velocity)
+            color = cur_value;
+        else if (color > cur_value)
+            color -= velocity;
+        else if (color < cur_value)
+            color += velocity;
+    }
+
+    void bring_colors()
+    {
+        Color cur_color = get_cur_color();
+
+        Color val = colorAdjustments.colorFilter.value;
+
+
+        update_color(cur_color.b, ref ca_blue);
+        update_color(cur_color.g, ref ca_green);
+        update_color(cur_color.r, ref ca_red);
+
+        colorAdjustments.colorFilter.value = new Color(ca_red, ca_green, ca_blue);
+    }
+}

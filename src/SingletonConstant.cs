@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Like Singleton, except a created instance is kept across scene loads. An instance found in the
+/// scene is not marked that way.
+/// </summary>
+public class SingletonConstant<T> : MonoBehaviour where T : MonoBehaviour
+{
+	private static bool m_ShuttingDown = false; 
+	private static object m_Lock = new object();
+	private static T m_Instance;
+
+	public static T Instance {
+		get { 
+			lock(m_Lock) { 
+				if(m_Instance == null) {
+					m_Instance = (T) FindObjectOfType(typeof(T));
+					if (m_Instance == null) {
+						GameObject singleton = new GameObject();
+						m_Instance = singleton.AddComponent<T>();
+						singleton.name = typeof(T).ToString() + " (Singleton)";
+						DontDestroyOnLoad(singleton);
+					}
+				}
+				return m_Instance;
+			}
+		}
+	}
+
+	#region Unity lifecycle
+	void OnApplicationQuit() {
+		m_ShuttingDown = true;
+	}
+
+	void OnDestroy() {
+		m_ShuttingDown = true;
+	}
+	#endregion
+}
