@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using TMPro;
-using static Completed;
+using Completed;
 
 /// <summary>
 /// Owns the dialog window: opening and closing, portraits, input, and creating a DialogPart2 per

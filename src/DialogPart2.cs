@@ -6,7 +6,7 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static Completed;
+using Completed;
 
 /// <summary>
 /// Holds one dialog replica split into pages plus the choice buttons it spawns, and drives the

@@ -53,6 +53,8 @@ public class SettingsMenuManager : Singleton<SettingsMenuManager> {
 	}
 
 	public void change_language() {
+		Localization.setRus(!Localization.isRus());
+		EventManager.TriggerEvent("change_lang");
 	}
 
 	/// <summary>

@@ -1,0 +1,1 @@
+public enum AnimState { idle, action, walk, cutscene_action, cutscene_action_loop }

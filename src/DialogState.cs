@@ -1,0 +1,1 @@
+public enum DialogState { closed, typing, waiting, choosing }

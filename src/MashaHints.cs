@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// Hints spoken through the game's own speech: each hint is a monolog or dialog action set in the
+/// inspector, indexed by its number.
+/// </summary>
+public class MashaHints : Singleton<MashaHints>
+{
+    public CommonAction[] hints;
+
+    /// <summary>
+    /// Runs the hint's action directly, so the action in progress (a puzzle) stays current; a
+    /// missing hint does nothing.
+    /// </summary>
+    public void show_hint(int n)
+    {
+        if (hints != null && n >= 0 && n < hints.Length && hints[n] != null)
+        {
+            hints[n].execute();
+        }
+    }
+}

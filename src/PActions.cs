@@ -1,0 +1,1 @@
+public enum PActions { none, walk, look, get, talk }

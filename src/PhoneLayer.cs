@@ -1,0 +1,6 @@
+public enum PhoneLayer
+{
+    select_number,
+    type_number,
+    calling
+}

@@ -1,0 +1,1 @@
+public enum amulet_color { red, green, blue, yellow }

@@ -1,0 +1,1 @@
+public enum amulet_shape { circle, square, triangle, star }

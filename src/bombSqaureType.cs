@@ -1,0 +1,1 @@
+public enum bombSqaureType { explosive, red, green, blue }

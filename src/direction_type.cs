@@ -1,0 +1,1 @@
+public enum direction_type { left, down, right, up }

@@ -1,0 +1,1 @@
+public enum eyeType { small, big }

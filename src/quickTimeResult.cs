@@ -1,0 +1,1 @@
+public enum quickTimeResult { none, hit, miss, critical_miss }

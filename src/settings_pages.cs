@@ -1,0 +1,1 @@
+public enum settings_pages { settings, controls, credits }

@@ -1,0 +1,5 @@
+// Stand-in for Unity timelines (UnityEngine.Playables).
+namespace UnityEngine.Playables
+{
+    public class PlayableDirector : Behaviour { }
+}

@@ -1,0 +1,5 @@
+// Stand-in for Unity video (UnityEngine.Video).
+namespace UnityEngine.Video
+{
+    public class VideoPlayer : Behaviour { }
+}
