@@ -340,8 +340,8 @@ public class ActionsManager : Singleton<ActionsManager>
         }
         else
         {
-            cur_action.execute();
             actionActive_ = true;
+            cur_action.execute();
         }
     }
 
@@ -356,8 +356,8 @@ public class ActionsManager : Singleton<ActionsManager>
         }
         else
         {
-            cur_action.execute();
             actionActive_ = true;
+            cur_action.execute();
         }
     }
 
@@ -384,8 +384,8 @@ public class ActionsManager : Singleton<ActionsManager>
             go_to_action();
         else
         {
-            cur_action.execute();
             actionActive_ = true;
+            cur_action.execute();
         }
 
         if (lastActiveObject != null)

@@ -260,8 +260,8 @@ public class AnimationsManager : Singleton<AnimationsManager>, Ilipsing {
 
     // for cutscenes
     public void try_idle_start() {
-        // Only leaves the action state. Walk, idle and cutscene states stay as they are.
-        if (anim_sate == AnimState.action) {
+        // Only ends a walk. Action, idle and cutscene states stay as they are.
+        if (anim_sate == AnimState.walk) {
             idle_start();
         }
     }

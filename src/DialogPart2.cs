@@ -177,7 +177,7 @@ public class DialogPart2 {
 	/// </summary>
 	public void devide_into_sentences_last_replica(string text) {
 		string input = text;
-		string pattern = @"[^\.\!\?\…\)\,]*[\.\!\?\…\)\,]";
+		string pattern = @"[^\.\!\?\…\)\,]*(?:[\.\!\?\…\)\,]|.$)";
 
 		MatchCollection matches = Regex.Matches(input, pattern);
 		string results = "";
@@ -201,8 +201,7 @@ public class DialogPart2 {
 		if (results.Length>0) {
 			last_replica.Add(results.Trim());
 		}
-		// Text with no punctuation at all yields no matches, so it is added whole as one page
-		// regardless of length.
+		// Only empty text yields no matches, so it is added as it is.
 		if (Regex.Matches(input, pattern).Count==0) {
 			last_replica.Add(input);
 		}
@@ -210,9 +209,9 @@ public class DialogPart2 {
 
 	public void devide_into_sentences(string text, int id) {
 		string input = text;
-		// The final class also accepts letters, '>' and '$', so text ending without punctuation
+		// The last character of the text also ends a match, so text ending without punctuation
 		// still produces a last match and is not lost.
-		string pattern = @"[^\.\!\?\…\),]*[\.\!\?\…\),(a-zA-Zа-яА-Я>)$]";
+		string pattern = @"[^\.\!\?\…\),]*(?:[\.\!\?\…\),]|.$)";
 
 		MatchCollection matches = Regex.Matches(input, pattern);
 		string results = "";

@@ -78,12 +78,7 @@ public class EyeFightManager : Singleton<EyeFightManager>
     void Update()
     {
         if (!active) return;
-        if (strikes.Count == 0)
-        {
-            wait_time -= Time.deltaTime;
-            if (wait_time <= 0) start_round();
-            return;
-        }
+        if (strikes.Count == 0 && (wait_time -= Time.deltaTime) <= 0) start_round();
         foreach (var laser in lasers.ToArray()) laser.MakeUpdate();
         foreach (var strike in strikes.ToArray()) strike.MakeUpdate();
     }

@@ -48,7 +48,8 @@ public class MainCharacter : Singleton<MainCharacter>
 
     /// <summary>
     /// With save, the hero's position in this scene is recorded and progress written first; the
-    /// loading flag keeps objects going away with the scene from reacting to it.
+    /// loading flag keeps objects going away with the scene from reacting to it. Time runs again,
+    /// as the pause menu stopped it.
     /// </summary>
     public void handle_exit(bool save, int scene_id)
     {
@@ -58,6 +59,7 @@ public class MainCharacter : Singleton<MainCharacter>
             Storage.Instance.Save();
         }
         GameMaster.instance.loading = true;
+        Time.timeScale = 1;
         SceneManager.LoadScene(scene_id);
     }
 }

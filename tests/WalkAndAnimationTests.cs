@@ -60,6 +60,7 @@ public class WalkAndAnimationTests : EngineFixture
         Host.Run(0.5f);
         Assert.True(arrived);
         Assert.False(movement.inProcess);
+        Assert.Equal("idle", Track0);
         Assert.Equal(3f, hero.transform.position.x, 3);
         Assert.Equal(0f, hero.transform.position.y, 3);
 

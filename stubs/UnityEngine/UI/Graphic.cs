@@ -17,7 +17,6 @@ namespace UnityEngine.UI
         public readonly List<UIVertex> vertices = new List<UIVertex>();
         public readonly List<int> indices = new List<int>();
         public int currentVertCount => vertices.Count;
-        public int currentIndexCount => indices.Count;
         public void Clear() { vertices.Clear(); indices.Clear(); }
         public void AddVert(UIVertex v) { vertices.Add(v); }
         public void AddTriangle(int idx0, int idx1, int idx2) { indices.Add(idx0); indices.Add(idx1); indices.Add(idx2); }
@@ -42,7 +41,8 @@ namespace UnityEngine.UI
             dirty.Clear();
             foreach (Graphic g in list)
             {
-                if (g != null && g.isActiveAndEnabled) g.Rebuild();
+                if (g == null || !g.isActiveAndEnabled) continue;
+                try { g.Rebuild(); } catch (System.Exception e) { Debug.LogException(e); }
             }
         }
 
