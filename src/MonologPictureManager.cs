@@ -131,9 +131,9 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
         int MAX_LENGTH = 125;
         foreach(Match match in Regex.Matches(str, pattern)) {
             if (match.Length != 0 && match.Success) {
-                // Unlike the speech version there is no empty-part guard, so a first match of 125
-                // or more visible characters enqueues an empty part.
-                if (get_length(cur_str) + get_length(match.ToString()) < MAX_LENGTH) {
+                // As in the speech version an empty part takes any match, so a first match of 125
+                // or more visible characters stays whole instead of leaving an empty part.
+                if (cur_str.Length == 0 || get_length(cur_str) + get_length(match.ToString()) < MAX_LENGTH) {
                     cur_str += match;
                 } else {
                     text_parts.Enqueue(cur_str.Trim());

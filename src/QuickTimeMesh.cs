@@ -265,7 +265,7 @@ public class QuickTimeMesh : MaskableGraphic
 			anim.SetBool("runner_green", true);
 
 			if (try_update_from_queue()) {
-				Utils.SetTimeOut(init_setup, 1);
+				Utils.SetTimeOut(() => { init_setup(); onShow(); }, 1);
 				return;
 			}
 		} else {

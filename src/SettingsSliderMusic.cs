@@ -8,6 +8,8 @@ public class SettingsSliderMusic : MonoBehaviour {
     public Slider slider;
     public float speed = 0.1f;
 
+    void Update() { HandleInput(); }
+
 	/// <summary>
 	/// Dead zone of 0.3 ignores small stick drift; the slider steps by speed each call, not per
 	/// second.

@@ -36,8 +36,7 @@ public class BombPuzzleTests : EngineFixture
 
     void Mouse(float x) => Host.SetMousePosition(cam.WorldToScreenPoint(new Vector3(x, 0, 0)));
 
-    // The bomb location: camera, hero, cursor, the four-digit timer and the bomb with its casing,
-    // stage lights and three stages (wires, coloured squares, sliders), plus the big button.
+    // The bomb location: camera, hero, cursor, timer digits, the bomb with casing, lights, three stages and the button.
     void Build()
     {
         cam = Add<Camera>("cam");

@@ -22,8 +22,7 @@ public class QuickTimeTests : EngineFixture
         return d;
     }
 
-    // The location's cursor and actions manager, and the quick-time panel: the 200x20 bar with its
-    // animator, runner and the 100 wide timer strip.
+    // Cursor, actions manager and the quick-time panel: 200x20 bar, animator, runner, 100 wide timer strip.
     void Build(float speed = 100)
     {
         var c = Add<CustomCursor>("cursor");
@@ -37,6 +36,7 @@ public class QuickTimeTests : EngineFixture
         go.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 20);
         bar = go.AddComponent<QuickTimeMesh>();
         bar.anim = go.AddComponent<Animator>();
+        bar.green_zones = bar.red_zones = new QTZone[0];
         bar.speed = speed;
         bar.reaction_time = 5;
         timer = Add<QuickTimeTimer>("timer");

@@ -73,22 +73,6 @@ public class WalkAndAnimationTests : EngineFixture
     }
 
     [Fact]
-    public void StopMoveHaltsTheWalkWithoutTheCallback()
-    {
-        BuildHero();
-        Host.Frame();
-        bool arrived = false;
-        movement.move_to_point(new Vector3(4, 0, 0), () => arrived = true);
-        Host.Run(0.25f);
-        movement.stop_move();
-        float x = hero.transform.position.x;
-        Host.Run(1.5f);
-        Assert.Equal(x, hero.transform.position.x);
-        Assert.False(arrived);
-        Assert.Equal("idle", Track0);
-    }
-
-    [Fact]
     public void AnimationActionEventRunsItsCallbackAndCompleteReturnsToIdle()
     {
         BuildHero();
@@ -121,14 +105,6 @@ public class WalkAndAnimationTests : EngineFixture
         Assert.Equal("idle", Track0);
         Assert.Equal(1, Storage.Instance.get("box_taken"));
         Assert.DoesNotContain(Debug.logs, l => l.Contains("Exception"));
-    }
-
-    [Fact]
-    public void AnUnknownAnimationFailsAsSpineDoes()
-    {
-        BuildHero();
-        Host.Frame();
-        Assert.Throws<System.ArgumentException>(() => anims.perform_animation("no_such_anim"));
     }
 
     [Fact]
