@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Spine;
-using Spine.Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class BombPuzzleTests : EngineFixture
 {
@@ -24,16 +24,6 @@ public class BombPuzzleTests : EngineFixture
     BombButton button;
     bool died;
 
-    static T Add<T>(string name, GameObject parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static PointerEventData Press(PointerEventData.InputButton b = PointerEventData.InputButton.Left) =>
-        new PointerEventData(EventSystem.current) { button = b };
-
     void Mouse(float x) => Host.SetMousePosition(cam.WorldToScreenPoint(new Vector3(x, 0, 0)));
 
     // The bomb location: camera, hero, cursor, timer digits, the bomb with casing, lights, three stages and the button.
@@ -41,21 +31,8 @@ public class BombPuzzleTests : EngineFixture
     {
         cam = Add<Camera>("cam");
         cam.tag = "MainCamera";
-        var h = new GameObject("hero");
-        hero = h.AddComponent<MainCharacter>();
-        hero.characterMovement = h.AddComponent<CharacterMovement>();
-        var anims = h.AddComponent<AnimationsManager>();
-        anims.force_idle_anim = "";
-        anims.events_ = new CustomEvent[0];
-        var body = Add<SkeletonAnimation>("common", h);
-        body.skeletonData = new SkeletonData().Add("idle", 2).Add("earth_off", 0.1f);
-        anims.anim_list = new[] { new MainCharAnim("common", "idle", body) };
-        var c = Add<CustomCursor>("cursor");
-        c.cursor = Add<Image>("img", c.gameObject);
-        c.wire_cursor = Add<Image>("wire", c.gameObject);
-        c.anim_foot = new GameObject("foot");
-        c.inventory_obj = new GameObject("inv");
-        c.anim_next_location = new GameObject("next");
+        hero = TestScene.Hero(new SkeletonData().Add("idle", 2).Add("earth_off", 0.1f));
+        TestScene.Cursor();
 
         digits = Enumerable.Range(0, 4).Select(i => Add<TextMeshProUGUI>("d" + i)).ToArray();
         Add<BombTimer>("timer").chars = digits;
@@ -136,8 +113,8 @@ public class BombPuzzleTests : EngineFixture
 
     void CutWires()
     {
-        wires[1].OnPointerDown(Press());
-        wires[0].OnPointerDown(Press());
+        wires[1].OnPointerDown(Pointer());
+        wires[0].OnPointerDown(Pointer());
     }
 
     void ClearSquares()
@@ -145,15 +122,15 @@ public class BombPuzzleTests : EngineFixture
         foreach (var sq in squares) sq.select();
     }
 
-    void TurnCircle(int i, PointerEventData.InputButton b = PointerEventData.InputButton.Left) => circles[i].OnPointerClick(Press(b));
+    void TurnCircle(int i, PointerEventData.InputButton b = PointerEventData.InputButton.Left) => circles[i].OnPointerClick(Pointer(b));
 
     void DragSlide()
     {
         Mouse(-3);
-        slide.OnPointerDown(Press());
+        slide.OnPointerDown(Pointer());
         Mouse(1);
         Host.Frame();
-        slide.OnPointerUp(Press());
+        slide.OnPointerUp(Pointer());
     }
 
     [Fact]
@@ -208,7 +185,7 @@ public class BombPuzzleTests : EngineFixture
     {
         Build();
         Open();
-        if (move == "danger wire") wires[2].OnPointerDown(Press());
+        if (move == "danger wire") wires[2].OnPointerDown(Pointer());
         if (move == "explosive square")
         {
             CutWires();
@@ -230,10 +207,10 @@ public class BombPuzzleTests : EngineFixture
     public void WiresCountOnlyWhileActiveAndOnlyTheExactSet()
     {
         Build();
-        wires[0].OnPointerDown(Press());
+        wires[0].OnPointerDown(Pointer());
         Assert.True(wires[0].GetComponent<Image>().enabled);
         Open();
-        wires[3].OnPointerDown(Press());
+        wires[3].OnPointerDown(Pointer());
         CutWires();
         Assert.True(CasingOpen);
         Assert.False(died);

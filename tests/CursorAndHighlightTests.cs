@@ -5,7 +5,7 @@ public class CursorAndHighlightTests : EngineFixture
 {
 	static ActiveObject Obj(string name, bool sprite = true)
 	{
-		var o = StateScene.Add<ActiveObject>(name);
+		var o = TestScene.Add<ActiveObject>(name);
 		if (sprite) o.gameObject.AddComponent<SpriteRenderer>();
 		return o;
 	}
@@ -14,7 +14,7 @@ public class CursorAndHighlightTests : EngineFixture
 	{
 		var o = Obj(name, false);
 		o.borders_only = true;
-		var part = StateScene.Add<SpriteRenderer>(name + "_border");
+		var part = TestScene.Add<SpriteRenderer>(name + "_border");
 		part.transform.SetParent(o.transform);
 		o.spr_list.Add(part);
 		return o;
@@ -24,8 +24,8 @@ public class CursorAndHighlightTests : EngineFixture
 	[Fact]
 	public void HoldingHighlightButtonHighlightsActiveObjectsUntilRelease()
 	{
-		var am = StateScene.Actions();
-		StateScene.Add<ObjectHighlighter>();
+		var am = TestScene.Actions(true);
+		TestScene.Add<ObjectHighlighter>();
 		var lamp = Obj("lamp");
 		var chair = Obj("chair");
 		var frame = Borders("frame");
@@ -48,8 +48,8 @@ public class CursorAndHighlightTests : EngineFixture
 	[Fact]
 	public void HighlightSkipsDuringActionAndUsesSpawnedHighlighter()
 	{
-		var am = StateScene.Actions();
-		var hl = StateScene.Add<ObjectHighlighter>();
+		var am = TestScene.Actions(true);
+		var hl = TestScene.Add<ObjectHighlighter>();
 		hl.highlighter = new GameObject("glow");
 		hl.highlighter_alternative = new GameObject("glow_alt");
 		hl.highlighter.SetActive(false);
@@ -66,7 +66,7 @@ public class CursorAndHighlightTests : EngineFixture
 		Assert.Equal("glow_alt(Clone)", glow.name);
 		Assert.Equal(new Vector3(2, 1, 0), glow.transform.position);
 
-		var act = StateScene.Add<CommonAction>();
+		var act = TestScene.Add<CommonAction>();
 		act.self_execute();
 		hl.highlight();
 		Assert.Same(am.common_mat, lamp.spr.material);
@@ -84,8 +84,8 @@ public class CursorAndHighlightTests : EngineFixture
 	[Fact]
 	public void CursorShowsHighestRequestAndRestoresNext()
 	{
-		var am = StateScene.Actions();
-		var conf = StateScene.Confirmer();
+		var am = TestScene.Actions(true);
+		var conf = TestScene.Confirmer();
 		var cur = CustomCursor.Instance;
 		var obj = Obj("door");
 		Host.SetMousePosition(new Vector3(100, 200));
@@ -114,7 +114,7 @@ public class CursorAndHighlightTests : EngineFixture
 	[Fact]
 	public void CursorPrioritiesWaitOverwriteAndEmpty()
 	{
-		var cur = StateScene.Cursor();
+		var cur = TestScene.Cursor();
 		Host.Frame();
 		cur.setCursorHand(cursor_priorities.ui_buttons);
 		cur.setCursorLupa(true, cursor_priorities.explorer);
@@ -141,7 +141,7 @@ public class CursorAndHighlightTests : EngineFixture
 	[Fact]
 	public void CursorLooksForEachType()
 	{
-		var cur = StateScene.Cursor();
+		var cur = TestScene.Cursor();
 		Host.Frame();
 		cur.setCursorWire(puzzle_color.blue, false);
 		Assert.True(cur.wire_cursor.enabled);

@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using Spine;
-using Spine.Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class CutsceneTests : EngineFixture
 {
@@ -20,44 +19,22 @@ public class CutsceneTests : EngineFixture
         return r;
     }
 
-    static CustomCursor MakeCursor()
-    {
-        var go = new GameObject("cursor");
-        var c = go.AddComponent<CustomCursor>();
-        c.cursor = new GameObject("c").AddComponent<Image>();
-        c.wire_cursor = new GameObject("w").AddComponent<Image>();
-        c.anim_foot = new GameObject("f");
-        c.inventory_obj = new GameObject("i");
-        c.anim_next_location = new GameObject("n");
-        c.commonTexture = Sprite.Blank("common");
-        c.lkmTexture = Sprite.Blank("lkm");
-        return c;
-    }
-
-    static ActionsManager MakeActions()
-    {
-        MakeCursor();
-        return new GameObject("actions").AddComponent<ActionsManager>();
-    }
-
-    static T Make<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
-
     static void Step() => EventManager.TriggerEvent("cutscene_step_finished");
 
     // Job 13: a walk, a wait and a reward step run in turn; end rewards bracket cutscene_end.
     [Fact]
     public void CutsceneRunsStepsInTurnThenClaimsEndRewards()
     {
-        var actions = MakeActions();
+        var actions = TestScene.Actions();
         var hero = new GameObject("hero");
         var heroAnim = hero.AddComponent<Animator>();
         var mover = hero.AddComponent<iTweenMover>();
         mover.x = 3; mover.speed = 6;
-        var waiter = Make<Cutscene_Wait_Time>();
-        var reward = Make<RewardObj>();
+        var waiter = Add<Cutscene_Wait_Time>();
+        var reward = Add<RewardObj>();
         reward.cutscene = true;
         reward.rewards = new[] { new Reward("counters", "seen", 1) };
-        var cs = Make<CutsceneManager2>();
+        var cs = Add<CutsceneManager2>();
         cs.events2 = Steps(() => mover.move_cutscene(), () => waiter.wait_time(1), reward.reward_claim);
         bool duringFinish = false, duringAfter = true;
         cs.finish_reward = new[] { Spy(() => duringFinish = actions.cutscene_active) };
@@ -86,8 +63,8 @@ public class CutsceneTests : EngineFixture
     [Fact]
     public void CutsceneEndingInsideExecuteReleasesTheHero()
     {
-        var actions = MakeActions();
-        var cs = Make<CutsceneManager2>();
+        var actions = TestScene.Actions();
+        var cs = Add<CutsceneManager2>();
         cs.events2 = Steps(Step);
         Host.Frame();
         actions.call_action(cs);
@@ -98,24 +75,19 @@ public class CutsceneTests : EngineFixture
     [Fact]
     public void EachStepSenderAdvancesTheCutsceneAtItsMoment()
     {
-        var actions = MakeActions();
+        var actions = TestScene.Actions();
         var camAnim = new GameObject("cam").AddComponent<Animator>();
         var camHandler = camAnim.gameObject.AddComponent<CutsceneAnimatorHandler>();
         var liftGo = new GameObject("lift");
         var liftAnim = liftGo.AddComponent<Animator>();
         var lift = liftGo.AddComponent<liftAnimHandler>();
-        var snd = Make<SoundManager>();
+        var snd = Add<SoundManager>();
         snd.efxSource = snd.gameObject.AddComponent<AudioSource>();
-        var sound = Make<SoundAnimation>();
+        var sound = Add<SoundAnimation>();
         sound.clip = AudioClip.Create("door", 100, 1, 44100, false);
-        var skel = new GameObject("skel").AddComponent<SkeletonAnimation>();
-        skel.skeletonData = new SkeletonData().Add("idle", 1).Add("earth_off", 0.1f).Add("jump", 1);
-        var heroAnims = Make<AnimationsManager>();
-        heroAnims.anim_list = new[] { new MainCharAnim("common", "idle", skel) };
-        heroAnims.events_ = new CustomEvent[0];
-        heroAnims.force_idle_anim = "";
-        var caller = Make<CutsceneEvent>();
-        var cs = Make<ComicsCutsceneManager>();
+        var heroAnims = TestScene.Body(new GameObject("hero"), new SkeletonData().Add("idle", 1).Add("earth_off", 0.1f).Add("jump", 1));
+        var caller = Add<CutsceneEvent>();
+        var cs = Add<ComicsCutsceneManager>();
         cs.events2 = Steps(() => camHandler.SetTrigger("show"), lift.lift_is_down, () => sound.play_sound(true),
             () => heroAnims.perform_custom_cutscene_animation("jump"), () => { });
         Host.Frame();
@@ -144,13 +116,13 @@ public class CutsceneTests : EngineFixture
     [Fact]
     public void OnlyTheRunningCutsceneTakesASharedStepFromItsOffset()
     {
-        MakeActions();
+        TestScene.Actions();
         var log = new List<string>();
-        var first = Make<CutsceneManager>();
+        var first = Add<CutsceneManager>();
         var ev = new UnityEvent();
         ev.AddListener(() => log.Add("v1"));
         first.events = new[] { ev };
-        var second = Make<CutsceneManager2>();
+        var second = Add<CutsceneManager2>();
         second.start_action = 1;
         second.events2 = Steps(() => log.Add("a"), () => log.Add("b"), () => log.Add("c"));
         Host.Frame();
@@ -172,9 +144,9 @@ public class CutsceneTests : EngineFixture
     [Fact]
     public void OwnWaitTimeAdvancesOnlyItsManager()
     {
-        MakeActions();
-        var cs = Make<CutsceneManager2>();
-        var other = Make<OtherCutsceneManager>();
+        TestScene.Actions();
+        var cs = Add<CutsceneManager2>();
+        var other = Add<OtherCutsceneManager>();
         cs.events2 = Steps(() => cs.wait_time(1), () => { });
         other.events2 = Steps(() => other.wait_time(1), () => { });
         other.finish_reward = new[] { new Reward("counters", "other_done", 1) };
@@ -198,11 +170,11 @@ public class CutsceneTests : EngineFixture
     [Fact]
     public void MoverReportsAStepOnlyWhenACutsceneMoveArrives()
     {
-        MakeActions();
-        var mover = Make<iTweenMover>();
+        TestScene.Actions();
+        var mover = Add<iTweenMover>();
         var anim = mover.gameObject.AddComponent<Animator>();
         mover.x = 2; mover.speed = 4;
-        var cs = Make<CutsceneManager2>();
+        var cs = Add<CutsceneManager2>();
         cs.events2 = Steps(() => mover.move(), () => mover.move_cutscene(-2), () => { });
         Host.Frame();
 
@@ -222,7 +194,7 @@ public class CutsceneTests : EngineFixture
     [Fact]
     public void LiftOpenReportsOnlyInCutsceneModeAndCloseClearsDown()
     {
-        MakeActions();
+        TestScene.Actions();
         var liftGo = new GameObject("lift");
         var anim = liftGo.AddComponent<Animator>();
         anim.enabled = false;
@@ -231,7 +203,7 @@ public class CutsceneTests : EngineFixture
         int closed = 0;
         lift.on_doors_close = new UnityEvent();
         lift.on_doors_close.AddListener(() => closed++);
-        var cs = Make<CutsceneManager2>();
+        var cs = Add<CutsceneManager2>();
         cs.events2 = Steps(() => { }, () => { });
         Host.Frame();
         Assert.True(anim.enabled);
@@ -269,7 +241,7 @@ public class CutsceneTests : EngineFixture
 
     static ComicsManager_1 MakeComic(out Animator anim, out CustomCursor cursor)
     {
-        cursor = MakeCursor();
+        cursor = TestScene.Cursor();
         var go = new GameObject("comic");
         anim = go.AddComponent<Animator>();
         var comic = go.AddComponent<ComicsManager_1>();
@@ -282,7 +254,7 @@ public class CutsceneTests : EngineFixture
     public void ComicAdvancesOnTimeThenOnClickAndCounts()
     {
         var comic = MakeComic(out var anim, out var cursor);
-        comic.cutsceneManager = Make<CutsceneManager2>();
+        comic.cutsceneManager = Add<CutsceneManager2>();
         comic.cutsceneManager.events2 = Steps(() => { });
         Host.Frame();
         Assert.Equal("137", comic.textMesh.text);
@@ -323,11 +295,5 @@ public class CutsceneTests : EngineFixture
         Assert.Equal("146", comic.textMesh.text);
         Host.Run(0.9f);
         Assert.Equal("150", comic.textMesh.text);
-    }
-
-    static void Click()
-    {
-        Host.SetMouseButton(0, true); Host.Frame();
-        Host.SetMouseButton(0, false); Host.Frame();
     }
 }

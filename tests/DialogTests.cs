@@ -4,6 +4,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class DialogTests : EngineFixture
 {
@@ -12,56 +13,15 @@ public class DialogTests : EngineFixture
     Transform list;
     DialogAction granny;
 
-    static GameObject Ui(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent);
-        go.SetActive(active);
-        return go;
-    }
-
-    static GameObject Line(string name, Transform parent)
-    {
-        var line = Ui(name, parent, false);
-        var text = Ui("TextMeshPro", line.transform);
-        text.AddComponent<TextMeshProUGUI>();
-        text.AddComponent<Button>();
-        return line;
-    }
-
     // Hero, actions, cursor, portraits and the dialog window as the location holds them; granny talks.
     void Scene()
     {
         new GameObject("hero").AddComponent<MainCharacter>();
-        new GameObject("actions").AddComponent<ActionsManager>();
-        var cursor = new GameObject("cursor").AddComponent<CustomCursor>();
-        cursor.cursor = Ui("pointer").AddComponent<Image>();
-        cursor.wire_cursor = Ui("wire").AddComponent<Image>();
-        cursor.anim_foot = new GameObject("foot");
-        cursor.anim_next_location = new GameObject("next");
-        cursor.inventory_obj = new GameObject("hand");
-        var images = new GameObject("images");
-        images.SetActive(false);
-        images.AddComponent<DialogImagesStorage>().sprites = new[] { "hero", "granny", "granny_angry" }.Select(Sprite.Blank).ToArray();
-        images.SetActive(true);
-
-        var root = Ui("dialog");
-        root.AddComponent<Animator>();
-        manager = root.AddComponent<DialogManager2>();
-        manager.content = Ui("content", root.transform);
-        manager.scrollRect = Ui("scroll", manager.content.transform).AddComponent<ScrollRect>();
-        list = Ui("list", manager.scrollRect.transform).transform;
-        manager.content_rect_transform = list.GetComponent<RectTransform>();
-        manager.text_example = Line("text_example", list);
-        manager.choice_example = Line("choice_example", list);
-        manager.close_button = Ui("close", manager.content.transform, false);
+        TestScene.Actions();
+        Inactive<DialogImagesStorage>(Vector3.zero, i => i.sprites = new[] { "hero", "granny", "granny_angry" }.Select(Sprite.Blank).ToArray());
+        manager = TestScene.Dialog();
+        list = manager.content_rect_transform;
         manager.close_button.AddComponent<Button>().onClick.AddListener(manager.close);
-        manager.right_part = Ui("right", manager.content.transform);
-        manager.char_sprite_object = Ui("hero_portrait", manager.content.transform);
-        manager.char_sprite_object.AddComponent<Image>();
-        manager.companion_sprite_object = Ui("companion_portrait", manager.right_part.transform);
-        manager.companion_sprite_object.AddComponent<Image>();
 
         granny = new GameObject("granny").AddComponent<DialogAction>();
         granny.dialog = Resources.Load<TextAsset>("DialogTests_granny");
@@ -80,14 +40,6 @@ public class DialogTests : EngineFixture
     int[] Dimmed() => Shown("choice_example").Select(c => (int)((Color32)c.color).r).ToArray();
     string Companion() => manager.companion_sprite_object.GetComponent<Image>().sprite.name;
     float Counter(string key) => Storage.Instance.get(key);
-
-    static void Click()
-    {
-        Host.SetMouseButton(0, true);
-        Host.Frame();
-        Host.SetMouseButton(0, false);
-        Host.Frame();
-    }
 
     // Completes the page if it is still typing, then moves on.
     void Advance()

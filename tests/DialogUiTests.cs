@@ -3,6 +3,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class DialogUiTests : EngineFixture
 {
@@ -17,64 +18,14 @@ public class DialogUiTests : EngineFixture
         {""id"":2,""text"":""A friend.""},
         {""id"":3,""text"":""See you.""}]}";
 
-    static GameObject Ui(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent);
-        go.SetActive(active);
-        return go;
-    }
-
-    // A line prefab as the scene holds it: a container whose "TextMeshPro" child carries the text
-    // and the button.
-    static GameObject Line(string name, Transform parent)
-    {
-        var line = Ui(name, parent, false);
-        var text = Ui("TextMeshPro", line.transform);
-        text.AddComponent<TextMeshProUGUI>().fontSize = 20;
-        text.AddComponent<Button>();
-        return line;
-    }
-
-    static void Click()
-    {
-        Host.SetMouseButton(0, true);
-        Host.Frame();
-        Host.SetMouseButton(0, false);
-        Host.Frame();
-    }
-
     [Fact]
     public void DialogShowsReplicaAndNumberedChoicesThatAnswerClicks()
     {
-        var cursor = new GameObject("cursor").AddComponent<CustomCursor>();
-        cursor.cursor = Ui("pointer").AddComponent<Image>();
-        cursor.wire_cursor = Ui("wire").AddComponent<Image>();
-        cursor.anim_foot = new GameObject("foot");
-        cursor.anim_next_location = new GameObject("next");
-        cursor.inventory_obj = new GameObject("hand");
-
-        var images = new GameObject("images");
-        images.SetActive(false);
-        images.AddComponent<DialogImagesStorage>().sprites = new[] { Sprite.Blank("hero") };
-        images.SetActive(true);
-
-        var root = Ui("dialog");
-        root.AddComponent<Animator>();
-        var manager = root.AddComponent<DialogManager2>();
-        manager.content = Ui("content", root.transform);
-        manager.scrollRect = Ui("scroll", manager.content.transform).AddComponent<ScrollRect>();
-        var list = Ui("list", manager.scrollRect.transform);
-        manager.content_rect_transform = list.GetComponent<RectTransform>();
-        manager.text_example = Line("text_example", list.transform);
-        manager.choice_example = Line("choice_example", list.transform);
-        manager.close_button = Ui("close", manager.content.transform, false);
-        manager.right_part = Ui("right", manager.content.transform);
-        manager.char_sprite_object = Ui("hero_portrait", manager.content.transform);
-        manager.char_sprite_object.AddComponent<Image>();
-        manager.companion_sprite_object = Ui("companion_portrait", manager.right_part.transform);
-        manager.companion_sprite_object.AddComponent<Image>();
+        TestScene.Cursor();
+        Inactive<DialogImagesStorage>(Vector3.zero, i => i.sprites = new[] { Sprite.Blank("hero") });
+        // Line prefabs at font size 20.
+        var manager = TestScene.Dialog(20);
+        var list = manager.content_rect_transform;
         new GameObject("actions").AddComponent<ActionForwarder>();
         Host.Frame();
         Assert.False(manager.content.activeSelf);

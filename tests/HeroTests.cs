@@ -1,5 +1,4 @@
 using System.IO;
-using Spine;
 using Spine.Unity;
 using TMPro;
 using UnityEngine;
@@ -40,35 +39,14 @@ class Location
         cam.transform.position = new Vector3(0, 0, -10);
         new GameObject("game_master").AddComponent<GameMaster>();
 
-        var go = new GameObject("hero") { tag = "Player" };
-        go.transform.position = new Vector3(0, -2, 0);
-        go.AddComponent<BoxCollider2D>();
-        hero = go.AddComponent<MainCharacter>();
-        movement = go.AddComponent<CharacterMovement>();
-        movement.speed = 4;
-        movement.force_walk_anim_ = "";
-        var anims = go.AddComponent<AnimationsManager>();
-        anims.force_idle_anim = "";
-        anims.events_ = new CustomEvent[0];
-        var skin = new GameObject("common");
-        skin.transform.SetParent(go.transform, false);
-        skin.AddComponent<MeshRenderer>();
-        body = skin.AddComponent<SkeletonAnimation>();
-        body.skeletonData = new SkeletonData().Add("idle", 2).Add("walk10", 0.8f).Add("earth_off", 0.1f)
-            .Add("lipsing_1", 0.1f).Add("lipsing_2", 0.1f).Add("lipsing_3", 0.1f).Add("lipsing_4", 0.1f)
-            .Add("look", 1, (0.5f, "anim_finished")).Add("shiver", 1, (0.5f, "anim_finished"));
-        anims.anim_list = new[] { new MainCharAnim("common", "idle", body) };
+        hero = TestScene.Hero(TestScene.HeroData().Add("look", 1, (0.5f, "anim_finished")).Add("shiver", 1, (0.5f, "anim_finished")));
+        hero.tag = "Player";
+        hero.transform.position = new Vector3(0, -2, 0);
+        hero.gameObject.AddComponent<BoxCollider2D>();
+        movement = hero.characterMovement;
+        body = hero.GetComponentInChildren<SkeletonAnimation>();
 
-        var cursor = new GameObject("cursor").AddComponent<CustomCursor>();
-        cursor.cursor = new GameObject("pointer").AddComponent<Image>();
-        cursor.wire_cursor = new GameObject("wire").AddComponent<Image>();
-        cursor.anim_foot = new GameObject("foot");
-        cursor.inventory_obj = new GameObject("hand");
-        cursor.anim_next_location = new GameObject("arrow");
-
-        actions = new GameObject("actions").AddComponent<ActionsManager>();
-        actions.common_mat = new Material((Shader)null) { name = "common" };
-        actions.highlight_mat = new Material((Shader)null) { name = "highlight" };
+        actions = TestScene.Actions();
         var floor = new GameObject("floor");
         floor.transform.position = new Vector3(0, -2, 0);
         actions.move_zone = floor.AddComponent<BoxCollider2D>();
@@ -86,7 +64,6 @@ class Location
         desc = line.AddComponent<TextMeshProUGUI>();
         line.AddComponent<DescManager>();
 
-        hero.characterMovement = movement;
         hero.explorer = explorer;
         hero.actionsManager = actions;
     }
@@ -189,13 +166,9 @@ public class HeroTests : EngineFixture
 
     ActiveObject Box()
     {
-        var go = new GameObject("box");
-        go.transform.position = new Vector3(3, -1, 0);
-        var spr = go.AddComponent<SpriteRenderer>();
-        go.AddComponent<BoxCollider2D>();
-        var obj = go.AddComponent<ActiveObject>();
+        var obj = TestScene.Thing("box");
+        obj.transform.position = new Vector3(3, -1, 0);
         obj.desc = "An old box";
-        obj.condition = new Condition(null, null, 0);
         var look = Location.Anim("box_looked", "look");
         look.need_walk_close_ = true;
         look.pos = new Vector2(1.5f, -2);
@@ -289,11 +262,7 @@ public class HeroTests : EngineFixture
         settings.paused = new UnityEngine.Audio.AudioMixerSnapshot();
         settings.settingsObj = new GameObject("pause_menu");
         settings.pages = new[] { new SettingsPage { page = settings_pages.settings, gameObject = new GameObject("page") } };
-        var confirmer = new GameObject("confirmer").AddComponent<Confirmer>();
-        confirmer.anim = confirmer.gameObject.AddComponent<Animator>();
-        confirmer.confirm_text_obj = new GameObject("yes").AddComponent<TextMeshProUGUI>();
-        confirmer.decline_text_obj = new GameObject("no").AddComponent<TextMeshProUGUI>();
-        confirmer.message_text_obj = new GameObject("msg").AddComponent<TextMeshProUGUI>();
+        var confirmer = TestScene.Confirmer();
         var exit = new GameObject("exit").AddComponent<Button>();
         exit.onClick.AddListener(settings.try_exit_menu);
         var yes = confirmer.confirm_text_obj.gameObject.AddComponent<Button>();

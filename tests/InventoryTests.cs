@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class InventoryTests : EngineFixture
 {
@@ -13,24 +14,14 @@ public class InventoryTests : EngineFixture
     TextMeshPro bubble_text;
     CustomCursor cursor;
 
-    static TextAsset Monolog(string name, string line) =>
-        new TextAsset("{\"dialog\":[{\"text\":\"" + line + "\"}]}") { name = name };
-
     static ItemData Item(int id, string name, item_type type = item_type.common)
     {
         var data = ScriptableObject.CreateInstance<ItemData>();
         data.id = id;
         data.type = type;
         data.sprite = Sprite.Create(new Texture2D(512, 256), new Rect(0, 0, 512, 256), Vector2.zero);
-        data.description = Monolog(name + "_desc", "Это " + name + ".");
+        data.description = Json(name + "_desc", "Это " + name + ".");
         return data;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 
     // The location as its scene would hold it: camera, hero with his speech bubble, cursor,
@@ -40,22 +31,10 @@ public class InventoryTests : EngineFixture
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         new GameObject("GameMaster").AddComponent<GameMaster>();
         var hero = new GameObject("hero").AddComponent<MainCharacter>();
-        var bubble = Child(hero.gameObject, "bubble");
-        bubble.AddComponent<Animator>();
-        var text = Child(bubble, "text");
-        bubble_text = text.AddComponent<TextMeshPro>();
-        monolog = bubble.AddComponent<MonologManager>();
-        monolog.textMesh = text;
-        hero.monologManager = monolog;
-        hero.actionsManager = new GameObject("actions").AddComponent<ActionsManager>();
-
-        var cur = new GameObject("cursor");
-        cursor = cur.AddComponent<CustomCursor>();
-        cursor.cursor = Child(cur, "image").AddComponent<Image>();
-        cursor.wire_cursor = Child(cur, "wire").AddComponent<Image>();
-        cursor.anim_foot = Child(cur, "foot");
-        cursor.anim_next_location = Child(cur, "next");
-        cursor.inventory_obj = Child(cur, "hand_look");
+        hero.monologManager = monolog = TestScene.Bubble(hero.gameObject);
+        bubble_text = monolog.textMesh.GetComponent<TextMeshPro>();
+        hero.actionsManager = TestScene.Actions();
+        cursor = CustomCursor.Instance;
 
         key = Item(1, "ключ");
         lamp = Item(2, "фонарь", item_type.clickable);
@@ -65,8 +44,7 @@ public class InventoryTests : EngineFixture
         inventory.items = new[] { key, lamp };
         for (int i = 0; i < slots.Length; i++)
         {
-            var slot = Child(bar, "slot" + i);
-            slot.AddComponent<RectTransform>();
+            var slot = Ui("slot" + i, bar.transform);
             slot.AddComponent<Image>();
             slots[i] = slot.AddComponent<InventoryItem>();
             slot.SetActive(false);
@@ -77,18 +55,11 @@ public class InventoryTests : EngineFixture
     // An object in the location: a sprite with a collider and, for items used on it, an ItemAction.
     ActiveObject Thing(string name, params ItemActionVariant[] variants)
     {
-        var go = new GameObject(name);
-        go.AddComponent<SpriteRenderer>();
-        go.AddComponent<BoxCollider2D>();
-        var obj = go.AddComponent<ActiveObject>();
-        obj.condition = new Condition(null, null, 0);
-        obj.actions = new Actions { item_obj = go };
-        go.AddComponent<ItemAction>().itemVariants = variants;
+        var obj = TestScene.Thing(name);
+        obj.actions = new Actions { item_obj = obj.gameObject };
+        obj.gameObject.AddComponent<ItemAction>().itemVariants = variants;
         return obj;
     }
-
-    static PointerEventData Pointer(PointerEventData.InputButton button) =>
-        new PointerEventData(EventSystem.current) { button = button };
 
     // The hero's line stays up 5 s, then the bubble's hide animation reports back and the action ends.
     void FinishMonolog()
@@ -105,7 +76,7 @@ public class InventoryTests : EngineFixture
         var open = new GameObject("open door").AddComponent<MonologAction>();
         open.monologManager = monolog;
         open.cutscene_monolog = false;
-        open.monolog = Monolog("open_door", "Открыто.");
+        open.monolog = Json("open_door", "Открыто.");
         open.reward = new[] { new Reward("counters", "door_open", 1), new Reward("inventory", "1", -1) };
         var door = Thing("door", new ItemActionVariant { itemData = key, action = open });
         var wall = Thing("wall");

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using Spine;
-using Spine.Unity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class MonologTests : EngineFixture
 {
@@ -17,56 +17,23 @@ public class MonologTests : EngineFixture
     TextMeshPro bubble_text;
     TextMeshProUGUI picture_text;
 
-    static GameObject Ui(string name, Transform parent = null, bool active = true)
-    {
-        var go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent);
-        go.SetActive(active);
-        return go;
-    }
-
     static T Text<T>(GameObject parent, string name) where T : Component => Ui(name, parent.transform).AddComponent<T>();
-
-    static TextAsset Json(string name, string text, string background = "") =>
-        new TextAsset("{\"background_image\":\"" + background + "\",\"dialog\":[{\"text\":\"" + text + "\"}]}") { name = name };
-
-    static void Click()
-    {
-        Host.SetMouseButton(0, true);
-        Host.Frame();
-        Host.SetMouseButton(0, false);
-        Host.Frame();
-    }
 
     // Camera, hero with his speech bubble, actions and cursor, as every location holds them.
     void Location()
     {
         new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
         hero = new GameObject("hero").AddComponent<MainCharacter>();
-        var bubble = new GameObject("bubble");
-        bubble.transform.SetParent(hero.transform);
-        bubble.AddComponent<Animator>();
-        bubble_text = Text<TextMeshPro>(bubble, "text");
-        hero.monologManager = bubble.AddComponent<MonologManager>();
-        hero.monologManager.textMesh = bubble_text.gameObject;
-        new GameObject("actions").AddComponent<ActionsManager>();
-        var cursor = new GameObject("cursor").AddComponent<CustomCursor>();
-        cursor.cursor = Ui("pointer").AddComponent<Image>();
-        cursor.wire_cursor = Ui("wire").AddComponent<Image>();
-        cursor.anim_foot = new GameObject("foot");
-        cursor.anim_next_location = new GameObject("next");
-        cursor.inventory_obj = new GameObject("hand");
+        hero.monologManager = TestScene.Bubble(hero.gameObject);
+        bubble_text = hero.monologManager.textMesh.GetComponent<TextMeshPro>();
+        TestScene.Actions();
     }
 
     MonologPictureManager Picture()
     {
-        var images = new GameObject("images");
-        images.SetActive(false);
         var cellar = Sprite.Create(new Texture2D(2000, 1000), new Rect(0, 0, 2000, 1000), Vector2.zero);
         cellar.name = "cellar";
-        images.AddComponent<DialogImagesStorage>().sprites = new[] { cellar };
-        images.SetActive(true);
+        Inactive<DialogImagesStorage>(Vector3.zero, i => i.sprites = new[] { cellar });
         var root = Ui("picture");
         root.AddComponent<Animator>();
         var picture = root.AddComponent<MonologPictureManager>();
@@ -83,14 +50,8 @@ public class MonologTests : EngineFixture
     public void MonologSplitsOverHeroWithLipSyncAdvancesByTimeOrClickAndFinishes()
     {
         Location();
-        var body = new GameObject("body");
-        body.transform.SetParent(hero.transform);
-        var skeleton = body.AddComponent<SkeletonAnimation>();
-        skeleton.skeletonData = new SkeletonData().Add("idle", 1).Add("earth_off", 1)
-            .Add("lipsing_1", .1f).Add("lipsing_2", .1f).Add("lipsing_3", .1f).Add("lipsing_4", .1f);
-        var animations = hero.gameObject.AddComponent<AnimationsManager>();
-        animations.anim_list = new[] { new MainCharAnim("common", "idle", skeleton) };
-        animations.force_idle_anim = "";
+        var skeleton = TestScene.Body(hero.gameObject, new SkeletonData().Add("idle", 1).Add("earth_off", 1)
+            .Add("lipsing_1", .1f).Add("lipsing_2", .1f).Add("lipsing_3", .1f).Add("lipsing_4", .1f)).anim_list[0].skeletonAnimation;
         hero.monologManager.lipsing = hero.gameObject;
         var door = new GameObject("door").AddComponent<MonologAction>();
         door.monolog = Json("mono_door", door1 + " " + door2);
@@ -173,8 +134,7 @@ public class MonologTests : EngineFixture
         var select = root.AddComponent<MonologPictureSelectManager>();
         select.image = Text<Image>(root, "image");
         var list = Ui("list", root.transform);
-        select.choice_example = Ui("choice", list.transform, false);
-        Text<TextMeshProUGUI>(select.choice_example, "TextMeshPro").gameObject.AddComponent<Button>();
+        select.choice_example = Line("choice", list.transform);
         select.textMeshAngel = Text<TextMeshProUGUI>(root, "angel");
         select.textMeshDemon = Text<TextMeshProUGUI>(root, "demon");
 
@@ -246,13 +206,8 @@ public class MonologTests : EngineFixture
     public void ConfirmYesRunsTheEventNoFinishesTheAction(bool yes)
     {
         Location();
-        var root = Ui("confirmer");
-        var confirmer = root.AddComponent<Confirmer>();
-        confirmer.anim = root.AddComponent<Animator>();
-        confirmer.message_text_obj = Text<TextMeshProUGUI>(root, "message");
-        confirmer.confirm_text_obj = Text<TextMeshProUGUI>(root, "yes");
+        var confirmer = TestScene.Confirmer();
         confirmer.confirm_text_obj.text = "Да";
-        confirmer.decline_text_obj = Text<TextMeshProUGUI>(root, "no");
         confirmer.decline_text_obj.text = "Нет";
         confirmer.confirm_text_obj.gameObject.AddComponent<Button>().onClick.AddListener(confirmer.confirm);
         confirmer.decline_text_obj.gameObject.AddComponent<Button>().onClick.AddListener(confirmer.decline);

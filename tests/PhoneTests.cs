@@ -26,12 +26,7 @@ public class PhoneTests : EngineFixture
         return obj;
     }
 
-    static TextMeshProUGUI Text(GameObject parent)
-    {
-        var t = new GameObject("text").AddComponent<TextMeshProUGUI>();
-        t.transform.SetParent(parent.transform, false);
-        return t;
-    }
+    static TextMeshProUGUI Text(GameObject parent) => TestScene.Add<TextMeshProUGUI>("text", parent);
 
     static PhoneNumber Entry(string name, string number, bool active, CommonAction action = null, params Condition[] condition) =>
         new PhoneNumber { name = name, number = number, active = active, action = action, condition = condition };

@@ -1,42 +1,20 @@
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class PuzzleTests : EngineFixture
 {
     Camera cam;
     ActionsManager actions;
 
-    static T Add<T>(string name, GameObject parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null) go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     // What every location holds: camera, cursor and the actions manager.
     void Location()
     {
         cam = Add<Camera>("cam");
         cam.tag = "MainCamera";
-        var c = Add<CustomCursor>("cursor");
-        c.cursor = Add<Image>("img", c.gameObject);
-        c.wire_cursor = Add<Image>("wire", c.gameObject);
-        c.anim_foot = new GameObject("foot");
-        c.inventory_obj = new GameObject("inv");
-        c.anim_next_location = new GameObject("next");
-        actions = Add<ActionsManager>("actions");
-    }
-
-    static void Click(int button = 0)
-    {
-        Host.SetMouseButton(button, true);
-        Host.Frame();
-        Host.SetMouseButton(button, false);
-        Host.Frame();
+        actions = TestScene.Actions();
     }
 
     [Fact]
@@ -184,7 +162,7 @@ public class PuzzleTests : EngineFixture
         actions.call_action(action);
         var anim = shelf.GetComponent<Animator>();
         Assert.True(anim.GetBool("show"));
-        var click = new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
+        var click = Pointer();
         books[1].OnPointerClick(click);
         Assert.Equal(-29.3f, books[1].GetComponent<RectTransform>().anchoredPosition.y, 3);
         books[0].OnPointerClick(click);

@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 public class QuickTimeTests : EngineFixture
 {
@@ -11,8 +11,6 @@ public class QuickTimeTests : EngineFixture
     QuickTimeMesh bar;
     QuickTimeTimer timer;
     List<string> ran = new List<string>();
-
-    static T Add<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
 
     static QuickTimeZoneData Zones(float gs, float ge, float rs = -1, float re = -1)
     {
@@ -25,13 +23,7 @@ public class QuickTimeTests : EngineFixture
     // Cursor, actions manager and the quick-time panel: 200x20 bar, animator, runner, 100 wide timer strip.
     void Build(float speed = 100)
     {
-        var c = Add<CustomCursor>("cursor");
-        c.cursor = Add<Image>("img");
-        c.wire_cursor = Add<Image>("wire");
-        c.anim_foot = new GameObject("foot");
-        c.inventory_obj = new GameObject("inv");
-        c.anim_next_location = new GameObject("next");
-        actions = Add<ActionsManager>("actions");
+        actions = TestScene.Actions();
         var go = new GameObject("bar");
         go.AddComponent<RectTransform>().sizeDelta = new Vector2(200, 20);
         bar = go.AddComponent<QuickTimeMesh>();

@@ -1,73 +1,14 @@
 using System;
 using System.IO;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
-
-// Scene parts shared by SaveAndStateTests and CursorAndHighlightTests.
-internal static class StateScene
-{
-	public static T Add<T>(string name = null) where T : Component => new GameObject(name ?? typeof(T).Name).AddComponent<T>();
-
-	public static UnityEvent Ev(UnityAction a) { var e = new UnityEvent(); e.AddListener(a); return e; }
-
-	public static CustomCursor Cursor()
-	{
-		var c = Add<CustomCursor>();
-		c.cursor = Add<Image>("cursor");
-		c.wire_cursor = Add<Image>("wire");
-		c.anim_foot = new GameObject("foot");
-		c.inventory_obj = new GameObject("inv");
-		c.anim_next_location = new GameObject("next");
-		c.commonTexture = Sprite.Blank("common");
-		c.lupa_active = Sprite.Blank("lupa_on");
-		c.lupa_inactive = Sprite.Blank("lupa_off");
-		c.handTexture = Sprite.Blank("hand");
-		c.lkmTexture = Sprite.Blank("lkm");
-		c.wireBlueTexture = Sprite.Blank("wire_blue");
-		return c;
-	}
-
-	// Cursor, GameMaster and ActionsManager with its three materials, as every location holds them.
-	public static ActionsManager Actions()
-	{
-		Cursor();
-		Add<GameMaster>();
-		var am = Add<ActionsManager>();
-		am.common_mat = new Material((Shader)null) { name = "common" };
-		am.highlight_mat = new Material((Shader)null) { name = "highlight" };
-		am.borders_highlight_mat = new Material((Shader)null) { name = "borders" };
-		return am;
-	}
-
-	public static Confirmer Confirmer()
-	{
-		var c = Add<Confirmer>();
-		c.anim = c.gameObject.AddComponent<Animator>();
-		c.message_text_obj = Add<TextMeshProUGUI>("msg");
-		c.confirm_text_obj = Add<TextMeshProUGUI>("yes");
-		c.decline_text_obj = Add<TextMeshProUGUI>("no");
-		return c;
-	}
-
-	public static InventoryManager Inventory(int id)
-	{
-		var inv = Add<InventoryManager>();
-		var item = ScriptableObject.CreateInstance<ItemData>();
-		item.id = id;
-		inv.items = new[] { item };
-		return inv;
-	}
-}
+using static TestScene;
 
 public class SaveAndStateTests : EngineFixture
 {
-	static void Click() { Host.SetMouseButton(0, true); Host.Frame(); Host.SetMouseButton(0, false); Host.Frame(); }
-
-	static ConfirmAction Confirm(string text) { var a = StateScene.Add<ConfirmAction>(text); a.text = text; return a; }
+	static ConfirmAction Confirm(string text) { var a = TestScene.Add<ConfirmAction>(text); a.text = text; return a; }
 
 	static ConditionActionPart Part(CommonAction a, params Condition[] c) => new ConditionActionPart { action = a, conditions = c.Length == 0 ? null : c };
 
@@ -119,8 +60,8 @@ public class SaveAndStateTests : EngineFixture
 		Host.RegisterScene(2, "street", () => { });
 		SceneManager.LoadScene(2);
 		Host.Frame();
-		StateScene.Inventory(7);
-		var gm = StateScene.Add<GameMaster>();
+		TestScene.Inventory(7);
+		var gm = TestScene.Add<GameMaster>();
 		Host.Frame();
 		new Reward("counters", "door", 2).Claim();
 		new Reward("inventory", "7", 1).Claim();
@@ -133,8 +74,8 @@ public class SaveAndStateTests : EngineFixture
 
 		Host.Reset();
 		Application.persistentDataPath = save_dir;
-		var inv = StateScene.Inventory(7);
-		gm = StateScene.Add<GameMaster>();
+		var inv = TestScene.Inventory(7);
+		gm = TestScene.Add<GameMaster>();
 		Host.Frame();
 		Assert.Equal(2, Storage.Instance.get("door"));
 		Assert.Equal(2, Storage.Instance.data.cur_location);
@@ -179,15 +120,15 @@ public class SaveAndStateTests : EngineFixture
 	[Fact]
 	public void TriggerRunsFirstPassingConditionPartOnce()
 	{
-		StateScene.Actions();
-		var conf = StateScene.Confirmer();
-		var cond = StateScene.Add<ConditionAction>();
+		TestScene.Actions(true);
+		var conf = TestScene.Confirmer();
+		var cond = TestScene.Add<ConditionAction>();
 		cond.actions = new[] { Part(Confirm("open"), Cond("key", 1)), Part(Confirm("locked")) };
-		var trig = StateScene.Add<TriggerEnterAction>();
+		var trig = TestScene.Add<TriggerEnterAction>();
 		trig.ID = "hall_trigger";
 		trig.action = cond;
 		trig.conditions = new[] { Cond("lights", 1) };
-		var hero = StateScene.Add<BoxCollider2D>("hero");
+		var hero = TestScene.Add<BoxCollider2D>("hero");
 		Host.Frame();
 		trig.SendMessage("OnTriggerEnter2D", hero);
 		Assert.False(conf.anim.GetBool("show"));
@@ -210,10 +151,10 @@ public class SaveAndStateTests : EngineFixture
 	[InlineData(0, true)]
 	public void ConditionActionPicksFirstPassingPartOrFirst(float key, bool first)
 	{
-		var a = StateScene.Add<CommonAction>();
-		var b = StateScene.Add<CommonAction>();
+		var a = TestScene.Add<CommonAction>();
+		var b = TestScene.Add<CommonAction>();
 		a.need_walk_close_ = true;
-		var cond = StateScene.Add<ConditionAction>();
+		var cond = TestScene.Add<ConditionAction>();
 		cond.actions = new[] { Part(a, Cond("key", 2)), Part(b, Cond("key", 1, "eq")) };
 		Storage.Instance.assign("counters", "key", key);
 		Assert.Same(first ? a : b, cond.cur_action());
@@ -222,9 +163,9 @@ public class SaveAndStateTests : EngineFixture
 
 	static RecordedAction Recorded(string id, UnityAction a)
 	{
-		var r = StateScene.Add<RecordedAction>(id);
+		var r = TestScene.Add<RecordedAction>(id);
 		r.ID = id;
-		r.event_ = StateScene.Ev(a);
+		r.event_ = TestScene.Ev(a);
 		return r;
 	}
 
@@ -251,24 +192,24 @@ public class SaveAndStateTests : EngineFixture
 	public void OneTimeIdsSaveOnceAndReverse()
 	{
 		int door = 0, on = 0, off = 0;
-		var bone = StateScene.Add<DoorBone>();
+		var bone = TestScene.Add<DoorBone>();
 		bone.ID = "bone";
-		bone.event_ = StateScene.Ev(() => door++);
+		bone.event_ = TestScene.Ev(() => door++);
 		bone.SendMessage("anim_finish");
 		bone.SendMessage("anim_finish");
 		Assert.Equal(1, door);
 
-		var sw = StateScene.Add<ReverseableRecorededAction>();
+		var sw = TestScene.Add<ReverseableRecorededAction>();
 		sw.ID = "lamp";
-		sw.event_ = StateScene.Ev(() => on++);
-		sw.reverse_event_ = StateScene.Ev(() => off++);
+		sw.event_ = TestScene.Ev(() => on++);
+		sw.reverse_event_ = TestScene.Ev(() => off++);
 		sw.change();
 		sw.change();
 		sw.change();
 		Assert.Equal((2, 1), (on, off));
 		Assert.Equal(1, Storage.Instance.get("lamp"));
 
-		var box = StateScene.Add<OnLoadRecordedAction>();
+		var box = TestScene.Add<OnLoadRecordedAction>();
 		box.ID = "box";
 		box.execute();
 		box.execute();
@@ -303,7 +244,7 @@ public class SaveAndStateTests : EngineFixture
 	[InlineData(2, 2.5f, "eq", true)]
 	public void InventoryConditionCountsItems(int held, float value, string cmp, bool expected)
 	{
-		var inv = StateScene.Inventory(7);
+		var inv = TestScene.Inventory(7);
 		for (int i = 0; i < held; i++) inv.addById(7, false);
 		Assert.Equal(expected, new Condition("inventory", "7", value, cmp).Test());
 	}
@@ -312,7 +253,7 @@ public class SaveAndStateTests : EngineFixture
 	[Fact]
 	public void ConditionStoresAndCurrentValues()
 	{
-		StateScene.Inventory(7);
+		TestScene.Inventory(7);
 		Assert.True(new Condition("flags", "x", 5).Test());
 		Assert.Throws<FormatException>(() => new Condition("inventory", "key", 1).Test());
 		Storage.Instance.assign("counters", "c", 4);
@@ -346,10 +287,10 @@ public class SaveAndStateTests : EngineFixture
 	[InlineData(0, 1)]
 	public void InventoryRewardBySign(float value, int expected)
 	{
-		var inv = StateScene.Inventory(7);
+		var inv = TestScene.Inventory(7);
 		inv.addById(7, false);
 		int fired = 0;
-		new Reward("inventory", "7", value) { m_MyEvent = StateScene.Ev(() => fired++) }.Claim();
+		new Reward("inventory", "7", value) { m_MyEvent = TestScene.Ev(() => fired++) }.Claim();
 		Assert.Equal(1, fired);
 		Assert.True(inv.test(7, expected, "eq"));
 	}
@@ -359,12 +300,12 @@ public class SaveAndStateTests : EngineFixture
 	public void RewardKindsReachTheirStores()
 	{
 		int ev = 0, scene = 0, own = 0;
-		StateScene.Add<SceneEvents>().events = new[] { new SceneEvent { event_name = "bell", event_ = StateScene.Ev(() => scene++) } };
+		TestScene.Add<SceneEvents>().events = new[] { new SceneEvent { event_name = "bell", event_ = TestScene.Ev(() => scene++) } };
 		EventManager.StartListening("gong", () => ev++);
 		Reward.Claim(new[] {
 			new Reward("counters", "c", 2), new Reward("counters", "c", 3),
 			new Reward("event", "gong", 0), new Reward("scene_event", "bell", 0),
-			new Reward("flags", "c", 9) { m_MyEvent = StateScene.Ev(() => own++) } });
+			new Reward("flags", "c", 9) { m_MyEvent = TestScene.Ev(() => own++) } });
 		Reward.Claim(null);
 		Assert.Equal(5, Storage.Instance.get("c"));
 		Assert.Equal((1, 1, 1), (ev, scene, own));

@@ -7,27 +7,12 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestScene;
 
 // Job 32: each scene helper does what its comments say when its host events arrive.
 public class SceneHelpersTests : EngineFixture
 {
 	class Probe : CommonAction { public int runs; public override void execute() => runs++; }
-
-	static T Add<T>(string name = null) where T : Component => StateScene.Add<T>(name);
-
-	// Inspector fields Awake reads are set while the object is still inactive, as a scene file holds them.
-	static T Inactive<T>(Vector3 pos, System.Action<T> set) where T : Component
-	{
-		var go = new GameObject(typeof(T).Name);
-		go.SetActive(false);
-		go.transform.position = pos;
-		var c = go.AddComponent<T>();
-		set(c);
-		go.SetActive(true);
-		return c;
-	}
-
-	static PointerEventData Pointer() => new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left };
 
 	// Appear fades in and out at speed per second; DisolveEffect lowers _DisolveAmount from 0.85 to -0.1.
 	[Fact]
@@ -113,7 +98,7 @@ public class SceneHelpersTests : EngineFixture
 		var anim = dog.gameObject.AddComponent<Animator>();
 		(dog.left_pos, dog.right_pos, dog.bark_pos, dog.speed) = (new Vector3(-2, 0, 0), new Vector3(2, 0, 0), new Vector3(5, 1, 0), 4);
 		int barks = 0;
-		dog.bark_event = StateScene.Ev(() => barks++);
+		dog.bark_event = TestScene.Ev(() => barks++);
 		Host.Frame();
 		dog.start_move();
 		Host.Run(0.6f);
@@ -208,7 +193,7 @@ public class SceneHelpersTests : EngineFixture
 	public void EventRelaysRunTheirInspectorEvents()
 	{
 		int n = 0;
-		UnityEvent Ev(int v) => StateScene.Ev(() => n += v);
+		UnityEvent Ev(int v) => TestScene.Ev(() => n += v);
 		var complex = Add<ComplexAnimationEvents>();
 		complex.anim = complex.gameObject.AddComponent<Animator>();
 		complex.actions = new[] { new EventAction { name = "open", event_ = Ev(1) } };
@@ -236,7 +221,7 @@ public class SceneHelpersTests : EngineFixture
 	[InlineData(true, 0)]
 	public void WaitBeforeActionRunsUnlessStopped(bool stop, int runs)
 	{
-		StateScene.Actions();
+		TestScene.Actions(true);
 		var w = Add<WaitBeforeAction>();
 		var probe = w.gameObject.AddComponent<Probe>();
 		(w.wait_time, w.action) = (1, probe);
@@ -253,7 +238,7 @@ public class SceneHelpersTests : EngineFixture
 	[Fact]
 	public void PointerHelpersForwardAndHighlight()
 	{
-		var am = StateScene.Actions();
+		var am = TestScene.Actions(true);
 		var list = Add<ScrollRect>();
 		var text = Add<TextMeshProUGUI>("a-z");
 		text.color = Color.red;

@@ -12,20 +12,18 @@ public class SettingsAndSoundTests : EngineFixture
 {
 	static void Press(string button) { Host.SetButton(button, true); Host.Frame(); Host.SetButton(button, false); Host.Frame(); }
 
-	static AudioSource Src(string name) => StateScene.Add<AudioSource>(name);
+	static AudioSource Src(string name) => TestScene.Add<AudioSource>(name);
 
 	static AudioClip Clip(string name) => new AudioClip { name = name };
 
 	static CheckBox Box()
 	{
-		var b = StateScene.Add<CheckBox>();
+		var b = TestScene.Add<CheckBox>();
 		b.check_obj = new GameObject("tick");
 		b.checkboxSaveName = "text_sound";
 		b.default_val = true;
 		return b;
 	}
-
-	static void Conf(string json) => StateScene.Add<AchievmentsConf>().asset = new TextAsset(json);
 
 	static bool Active(SettingsMenuManager m, int page) => m.pages[page].gameObject.activeSelf;
 
@@ -33,15 +31,15 @@ public class SettingsAndSoundTests : EngineFixture
 	[Fact]
 	public void ExitButtonPausesSwitchesPagesAndCloses()
 	{
-		var menu = StateScene.Add<SettingsMenuManager>();
+		var menu = TestScene.Add<SettingsMenuManager>();
 		menu.controlable = true;
 		menu.settingsObj = new GameObject("menu");
 		menu.paused = new AudioMixerSnapshot();
 		menu.unpaused = new AudioMixerSnapshot();
 		menu.pages = new[] { settings_pages.settings, settings_pages.controls, settings_pages.credits }
 			.Select(p => new SettingsPage { page = p, gameObject = new GameObject(p.ToString()) }).ToArray();
-		var confirmer = StateScene.Confirmer();
-		StateScene.Cursor();
+		var confirmer = TestScene.Confirmer();
+		TestScene.Cursor();
 		Host.Frame();
 		Press("exit");
 		Assert.True(menu.active && menu.settingsObj.activeSelf && Active(menu, 0) && !Active(menu, 1));
@@ -75,8 +73,8 @@ public class SettingsAndSoundTests : EngineFixture
 		Screen.resolutions = new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080, refreshRate = 60 },
 			new Resolution { width = 1920, height = 1080, refreshRate = 144 } };
 		var box = Box();
-		var res = StateScene.Add<ResolutionToggle>();
-		res.m_Dropdown = StateScene.Add<TMP_Dropdown>();
+		var res = TestScene.Add<ResolutionToggle>();
+		res.m_Dropdown = TestScene.Add<TMP_Dropdown>();
 		res.m_Dropdown.options.Add(new TMP_Dropdown.OptionData("-"));
 		Host.Frame();
 		Assert.True(box.check_obj.activeSelf);
@@ -103,8 +101,8 @@ public class SettingsAndSoundTests : EngineFixture
 	[InlineData(-1f, 0.4f)]
 	public void MusicSliderFollowsTheAxisPastItsDeadZone(float axis, float expected)
 	{
-		var s = StateScene.Add<SettingsSliderMusic>();
-		s.slider = StateScene.Add<Slider>();
+		var s = TestScene.Add<SettingsSliderMusic>();
+		s.slider = TestScene.Add<Slider>();
 		s.slider.value = 0.5f;
 		Host.SetAxis("UIHorizontal", axis);
 		Host.Frame();
@@ -115,9 +113,9 @@ public class SettingsAndSoundTests : EngineFixture
 	[Fact]
 	public void StatsFollowSteamAndDriveAchievmentProgressOnce()
 	{
-		Conf("{\"achievments\":[{\"id\":\"LEVELS\",\"condition\":[{\"storage\":\"counters\",\"key\":\"level\",\"value\":3}]," +
+		TestScene.Achievments("{\"achievments\":[{\"id\":\"LEVELS\",\"condition\":[{\"storage\":\"counters\",\"key\":\"level\",\"value\":3}]," +
 			"\"watchValue\":{\"storage\":\"stats\",\"key\":\"levels\",\"value\":3},\"notifications\":[1]}]}");
-		StateScene.Add<AchievmentsController>();
+		TestScene.Add<AchievmentsController>();
 		var stats = StatsController.Instance;
 		Host.Frame();
 		stats.increment("levels");
@@ -136,9 +134,8 @@ public class SettingsAndSoundTests : EngineFixture
 	public void AchievmentUnlockedEarlierIsNotReportedAgain()
 	{
 		Storage.Instance.assign("counters", "achivementBONES", 1);
-		Conf("{\"achievments\":[{\"id\":\"BONES\",\"condition\":[{\"storage\":\"counters\",\"key\":\"bones\",\"value\":3}]," +
-			"\"watchValue\":{\"storage\":\"counters\",\"key\":\"bones\",\"value\":3},\"notifications\":[2]}]}");
-		StateScene.Add<AchievmentsController>();
+		TestScene.Achievments(TestScene.bones);
+		TestScene.Add<AchievmentsController>();
 		Host.Frame();
 		Storage.Instance.assign("counters", "bones", 5);
 		Assert.Empty(SteamLog.lines);
@@ -148,19 +145,19 @@ public class SettingsAndSoundTests : EngineFixture
 	[Fact]
 	public void SceneSoundsPlayThroughTheSoundManager()
 	{
-		var sm = StateScene.Add<SoundManager>();
+		var sm = TestScene.Add<SoundManager>();
 		sm.efxSource = Src("efx");
 		AudioClip door = Clip("door"), shut = Clip("shut"), coo = Clip("coo"), step = Clip("step");
-		var own = StateScene.Add<SoundAnimation>();
+		var own = TestScene.Add<SoundAnimation>();
 		own.source = Src("own");
 		own.source.volume = 0.4f;
 		own.source.pitch = 1.3f;
 		own.clip = door;
-		var sosed = StateScene.Add<SosedAudio>();
+		var sosed = TestScene.Add<SosedAudio>();
 		(sosed.open_door_clip, sosed.close_door_clip, sosed.sosed_hand) = (door, shut, new GameObject("hand"));
-		var pigeons = StateScene.Add<PigeonsSounds>();
+		var pigeons = TestScene.Add<PigeonsSounds>();
 		(pigeons.source, pigeons.source2, pigeons.clips) = (Src("p1"), Src("p2"), new[] { coo });
-		var woman = StateScene.Add<PrettyWoman>();
+		var woman = TestScene.Add<PrettyWoman>();
 		var voice = woman.gameObject.AddComponent<AudioSource>();
 		voice.volume = 0.2f;
 		woman.step_sound = new[] { step };
@@ -189,7 +186,7 @@ public class SettingsAndSoundTests : EngineFixture
 	[Fact]
 	public void MessageBlipsNeedTheSettingAndAreThrottled()
 	{
-		var sm = StateScene.Add<SoundManager>();
+		var sm = TestScene.Add<SoundManager>();
 		var src = sm.message_source = Src("msg");
 		Host.Run(1f);
 		sm.play_message();
@@ -209,12 +206,12 @@ public class SettingsAndSoundTests : EngineFixture
 	[Fact]
 	public void PrettyWomanLipSyncAndEvasion()
 	{
-		var woman = StateScene.Add<PrettyWoman>();
+		var woman = TestScene.Add<PrettyWoman>();
 		var anim = woman.gameObject.AddComponent<Animator>();
 		var mesh = woman.gameObject.AddComponent<MeshRenderer>();
 		mesh.sortingOrder = 5;
 		int evaded = 0;
-		woman.evasion_event = StateScene.Ev(() => evaded++);
+		woman.evasion_event = TestScene.Ev(() => evaded++);
 		Host.Frame();
 		Func<string, bool> mouth = s => anim.GetCurrentAnimatorStateInfo(1).IsName(s);
 		woman.start_lipsing();
@@ -237,7 +234,7 @@ public class SettingsAndSoundTests : EngineFixture
 	[Fact]
 	public void SteamScriptLogsPersonaAndOverlayChanges()
 	{
-		StateScene.Add<SteamScript>();
+		TestScene.Add<SteamScript>();
 		Host.Frame();
 		Callback<GameOverlayActivated_t>.Post(new GameOverlayActivated_t { m_bActive = 1 });
 		Callback<GameOverlayActivated_t>.Post(new GameOverlayActivated_t { m_bActive = 0 });

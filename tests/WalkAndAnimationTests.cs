@@ -1,9 +1,7 @@
 using System.Linq;
-using Spine;
 using Spine.Unity;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // Jobs that run through the outside packages: the walk (iTween), the hero's Spine animations and
@@ -18,24 +16,10 @@ public class WalkAndAnimationTests : EngineFixture
     // The hero as the location scene holds him: movement, animation manager and one skeleton child.
     void BuildHero()
     {
-        var data = new SkeletonData().Add("idle", 2).Add("walk10", 0.8f).Add("earth_off", 0.1f)
-            .Add("lipsing_1", 0.1f).Add("lipsing_2", 0.1f).Add("lipsing_3", 0.1f).Add("lipsing_4", 0.1f)
-            .Add("take", 1, (0.6f, "anim_finished"));
-        var go = new GameObject("hero");
-        hero = go.AddComponent<MainCharacter>();
-        movement = go.AddComponent<CharacterMovement>();
-        movement.speed = 4;
-        movement.force_walk_anim_ = "";
-        hero.characterMovement = movement;
-        anims = go.AddComponent<AnimationsManager>();
-        anims.force_idle_anim = "";
-        anims.events_ = new CustomEvent[0];
-        var skin = new GameObject("common");
-        skin.transform.SetParent(go.transform);
-        skin.AddComponent<MeshRenderer>();
-        body = skin.AddComponent<SkeletonAnimation>();
-        body.skeletonData = data;
-        anims.anim_list = new[] { new MainCharAnim("common", "idle", body) };
+        hero = TestScene.Hero(TestScene.HeroData().Add("take", 1, (0.6f, "anim_finished")));
+        movement = hero.characterMovement;
+        anims = hero.GetComponent<AnimationsManager>();
+        body = hero.GetComponentInChildren<SkeletonAnimation>();
     }
 
     string Track0 => body.AnimationState.GetCurrent(0).Animation.Name;
@@ -76,13 +60,7 @@ public class WalkAndAnimationTests : EngineFixture
     public void AnimationActionEventRunsItsCallbackAndCompleteReturnsToIdle()
     {
         BuildHero();
-        var cursor = new GameObject("cursor").AddComponent<CustomCursor>();
-        cursor.cursor = new GameObject("pointer").AddComponent<Image>();
-        cursor.wire_cursor = new GameObject("wire").AddComponent<Image>();
-        cursor.anim_foot = new GameObject("foot");
-        cursor.inventory_obj = new GameObject("hand");
-        cursor.anim_next_location = new GameObject("arrow");
-        var actions = new GameObject("actions").AddComponent<ActionsManager>();
+        var actions = TestScene.Actions();
         var action = new GameObject("box").AddComponent<AnimationAction>();
         action.anim_name = "take";
         action.rewards = new[] { new Reward("counters", "box_taken", 1) };
@@ -110,9 +88,7 @@ public class WalkAndAnimationTests : EngineFixture
     [Fact]
     public void CompletedAchievmentIsUnlockedThroughSteam()
     {
-        var conf = new GameObject("achievments").AddComponent<AchievmentsConf>();
-        conf.asset = new TextAsset("{\"achievments\":[{\"id\":\"BONES\",\"condition\":[{\"storage\":\"counters\",\"key\":\"bones\",\"value\":3}]," +
-            "\"watchValue\":{\"storage\":\"counters\",\"key\":\"bones\",\"value\":3},\"notifications\":[2]}]}");
+        TestScene.Achievments(TestScene.bones);
         new GameObject("steam").AddComponent<AchievmentsController>();
         Host.Frame();
 

@@ -19,12 +19,7 @@ public class WirePuzzleTests : EngineFixture
     readonly WireAreaDetector[] holes;
     readonly WirePuzzleVariantMain red, blue, red2, blue2, yellow, orange, green;
 
-    GameObject Child(string name, GameObject parent = null)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent((parent ?? root).transform);
-        return go;
-    }
+    GameObject Child(string name, GameObject parent = null) => TestScene.Child(name, parent ?? root);
 
     WirePuzzleVariantHoles Image(string name, WireAreaDetector hole = null) =>
         new WirePuzzleVariantHoles { areaDetector = hole, wire_solution = Child(name).AddComponent<Image>().gameObject };
@@ -177,24 +172,16 @@ public class WirePuzzleTests : EngineFixture
     [Fact]
     public void SkipAppearsAfterFiveSecondsAndConfirmingShowsTheHint()
     {
-        var bubble = new GameObject("bubble");
-        bubble.AddComponent<Animator>();
-        var text = new GameObject("text");
-        text.transform.SetParent(bubble.transform);
-        var line = text.AddComponent<TextMeshPro>();
-        var monolog = bubble.AddComponent<MonologManager>();
-        monolog.textMesh = text;
+        var monolog = TestScene.Bubble();
+        var bubble = monolog.gameObject;
+        var line = monolog.textMesh.GetComponent<TextMeshPro>();
         var hint = new GameObject("hint3").AddComponent<MonologAction>();
         hint.monologManager = monolog;
         hint.self_deactivate = true;
         hint.cutscene_monolog = false;
-        hint.monolog = new TextAsset("{\"dialog\":[{\"text\":\"Смешай красный с синим.\"}]}") { name = "hint3" };
+        hint.monolog = TestScene.Json("hint3", "Смешай красный с синим.");
         new GameObject("hints").AddComponent<MashaHints>().hints = new CommonAction[] { null, null, null, hint };
-        var conf = new GameObject("confirmer").AddComponent<Confirmer>();
-        conf.anim = conf.gameObject.AddComponent<Animator>();
-        conf.confirm_text_obj = new GameObject("yes").AddComponent<TextMeshProUGUI>();
-        conf.decline_text_obj = new GameObject("no").AddComponent<TextMeshProUGUI>();
-        conf.message_text_obj = new GameObject("msg").AddComponent<TextMeshProUGUI>();
+        var conf = TestScene.Confirmer();
         Host.Frame();
 
         Host.Run(4);
