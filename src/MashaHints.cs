@@ -9,14 +9,10 @@ public class MashaHints : Singleton<MashaHints>
     public CommonAction[] hints;
 
     /// <summary>
-    /// Runs the hint's action directly, so the action in progress (a puzzle) stays current; a
-    /// missing hint does nothing.
+    /// Runs the hint's action directly, so the action in progress (a puzzle) stays current.
     /// </summary>
     public void show_hint(int n)
     {
-        if (hints != null && n >= 0 && n < hints.Length && hints[n] != null)
-        {
-            hints[n].execute();
-        }
+        hints[n].execute();
     }
 }
