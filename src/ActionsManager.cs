@@ -166,8 +166,6 @@ public class ActionsManager : Singleton<ActionsManager>
     public void walk_zone(bool enter)
 	{
 		inWalkZone = enter;
-		if (actionActive)
-			return;
 
 		if(inWalkZone)
 		{
@@ -482,7 +480,8 @@ public class ActionsManager : Singleton<ActionsManager>
     }
 
     /// <summary>
-    /// While an action is current, it gets all the per-frame updates and clicks are ignored.
+    /// While an action is current, clicks are ignored; it gets the per-frame updates once it runs,
+    /// not while the hero walks to it.
     /// </summary>
     private void Update()
     {
@@ -493,7 +492,8 @@ public class ActionsManager : Singleton<ActionsManager>
 
         if (cur_action != null)
         {
-            cur_action.MakeUpdate();
+            if (!walkToAction)
+                cur_action.MakeUpdate();
             return;
         }
 

@@ -54,8 +54,7 @@ public class CharacterMovement : MonoBehaviour
       return;
     }
     // A repeat request for the same target while walking is ignored so the walk animation is not
-    // restarted; lastPos is kept after arrival, so a later request for that same point also
-    // returns here.
+    // restarted; stop_move resets lastPos, so a stopped walk can be asked for again.
     if (pos == lastPos)
       return;
     iTween.Stop(player.gameObject);
@@ -215,6 +214,7 @@ public class CharacterMovement : MonoBehaviour
   public void stop_move()
   {
     iTween.Stop(player.gameObject);
+    lastPos = player.transform.position;
     animM.idle_start();
   }
 }

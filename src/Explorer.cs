@@ -206,6 +206,7 @@ public class Explorer : Singleton<Explorer>
     public void Open(bool lipsOn, ActiveObject activeObject)
     {
         stop_close_process();
+        cur_action = explorer_action.none;
 
         if (this.activeObject != null)
         {

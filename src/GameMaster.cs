@@ -18,9 +18,10 @@ public class GameMaster : MonoBehaviour
             // Detaching from any parent is required, since DontDestroyOnLoad only keeps root
             // objects alive.
             instance.transform.parent = null;
-            // Seeds the position from saved data only for the first instance; later copies are
-            // destroyed before reading it.
+            // Seeds the position and its scene from saved data only for the first instance; later
+            // copies are destroyed before reading it.
             pos = (Vector2)Storage.Instance.data.position;
+            location_num = Storage.Instance.data.cur_location;
             //Sets this to not be destroyed when reloading scene
             DontDestroyOnLoad(instance.gameObject);
         }

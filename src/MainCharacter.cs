@@ -22,9 +22,15 @@ public class MainCharacter : Singleton<MainCharacter>
 
     private void Start()
     {
-        // A scene reached through handle_exit has finished loading.
+        // A scene reached through handle_exit has finished loading; the hero stands where the
+        // game was saved in this scene, keeping his z.
         if (GameMaster.instance != null)
+        {
             GameMaster.instance.loading = false;
+            Vector2 saved = GameMaster.instance.get_pos();
+            if (saved != Vector2.zero)
+                transform.position = new Vector3(saved.x, saved.y, transform.position.z);
+        }
     }
 
     /// <summary>

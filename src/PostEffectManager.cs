@@ -73,8 +73,8 @@ public class PostEffectManager : MonoBehaviour
     public void start_old_filter()
     {
         colorAdjustments.active = true;
-        // Replaces the variants with a single sepia tone, so color_id must be in range;
-        // set_next_color wraps it to 0 on the next match.
+        // Replaces the variants with a single sepia tone and starts at it.
+        color_id = 0;
         colorAdjustmentsVariants = new Color[]
         {
             new Color(0.82f,0.63f,0.51f),

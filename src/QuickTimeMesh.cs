@@ -96,6 +96,7 @@ public class QuickTimeMesh : MaskableGraphic
 	/// A single data asset on the action takes priority; the array is queued only when it is null.
 	/// </summary>
 	private void init_data() {
+		dataQueue.Clear();
 		data = last_action.data;
 		if (data == null) {
 			foreach (QuickTimeZoneData zone_data in last_action.dataArr) {

@@ -9,9 +9,9 @@ public class Silluet : MonoBehaviour
     private void Start()
     {
         var skeletonAnimation = GetComponent<SkeletonAnimation>();
-        skeletonAnimation.AnimationState.SetAnimation(1, "blinking", true);
         if (skeletonAnimation != null)
         {
+            skeletonAnimation.AnimationState.SetAnimation(1, "blinking", true);
             var entry = skeletonAnimation.AnimationState.GetCurrent(1);
             if (entry != null)
             {

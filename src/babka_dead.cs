@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// </summary>
 public class babka_dead : MonoBehaviour
 {
-    UnityEvent event_;
+    public UnityEvent event_;
 
     public void onDead(){
         if (event_!=null){

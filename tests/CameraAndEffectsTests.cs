@@ -109,7 +109,7 @@ public class CameraAndEffectsTests : EngineFixture
     static List<Color> Frames(ColorAdjustments ca, int n) =>
         Enumerable.Range(0, n).Select(_ => { Host.Frame(); return ca.colorFilter.value; }).ToList();
 
-    // Job 29: the filter drifts to its tint and back to white; the lens swings between min and max.
+    // Job 29: the filter drifts to its tint and back to white, the old filter after it to sepia; the lens swings between min and max.
     [Fact]
     public void FilterDriftsBetweenColoursAndLensSwings()
     {
@@ -137,6 +137,11 @@ public class CameraAndEffectsTests : EngineFixture
         Assert.InRange(lens.intensity.value, 0.38f, 0.42f);
         Host.Run(1f);
         Assert.InRange(lens.intensity.value, 0.3f, 0.31f);
+
+        // The old filter after the tint starts at its one sepia tone.
+        fx.start_old_filter();
+        Host.Run(0.2f);
+        Assert.True(ca.colorFilter.value.b < 1);
     }
 
     // The old filter fades grain in at grain_speed, and stopping fades it out and turns both effects off after 1 s.

@@ -95,6 +95,12 @@ public class CursorAndHighlightTests : EngineFixture
 		am.walk_zone(true);
 		Assert.True(cur.anim_foot.activeSelf);
 		Assert.False(cur.cursor.enabled);
+		// Leaving the floor during an action clears the foot too.
+		TestScene.Add<CommonAction>().self_execute();
+		am.walk_zone(false);
+		am.actionFinished();
+		Assert.False(cur.anim_foot.activeSelf);
+		am.walk_zone(true);
 		am.actionEnter(obj);
 		Assert.Same(cur.lupa_active, cur.cursor.sprite);
 		Assert.True(cur.cursor.enabled);
@@ -107,8 +113,7 @@ public class CursorAndHighlightTests : EngineFixture
 		Assert.True(cur.anim_foot.activeSelf);
 		am.walk_zone(false);
 		Assert.Same(cur.lupa_inactive, cur.cursor.sprite);
-		Assert.True(cur.cursor.enabled);
-	}
+		Assert.True(cur.cursor.enabled);	}
 
 	// CustomCursor: lower requests wait, a repeat overwrites, clearing a lower one changes nothing, clearing all keeps the sprite.
 	[Fact]

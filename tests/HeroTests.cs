@@ -133,6 +133,11 @@ public class HeroTests : EngineFixture
         Host.Run(1);
         Assert.Equal(x, loc.hero.transform.position.x);
         Assert.Equal("idle", loc.Track0);
+
+        // The stopped walk's target can be asked for again.
+        Location.Click(-5, -1);
+        Host.Run(2);
+        Assert.Equal(-5f, loc.hero.transform.position.x, 3);
     }
 
     [Fact]
@@ -227,6 +232,15 @@ public class HeroTests : EngineFixture
         Assert.Equal(1, Storage.Instance.get("box_looked"));
         Assert.False(loc.actions.haveCurAction());
         Assert.True(box.GetComponent<Collider2D>().enabled);
+
+        // Opened again, the menu has no verb chosen: a floor click closes it and walks.
+        Location.Click(3, -1, 0, box.gameObject);
+        box.gameObject.SendMessage("OnMouseExit");
+        Location.Click(-3, -1);
+        Assert.False(loc.explorer.isOpened());
+        Host.Run(2);
+        Assert.Equal(-3f, loc.hero.transform.position.x, 3);
+        Assert.Equal(1, Storage.Instance.get("box_looked"));
     }
 
     [Fact]
@@ -257,6 +271,9 @@ public class HeroTests : EngineFixture
     public void ExitToMenuAsksThenSavesAndLoadsTheMenu()
     {
         Host.RegisterScene(1, "menu", () => new GameObject("main_menu"));
+        Host.RegisterScene(2, "hall", () => new Location());
+        SceneManager.LoadScene(2);
+        Host.Frame();
         var settings = new GameObject("settings").AddComponent<SettingsMenuManager>();
         settings.controlable = true;
         settings.paused = new UnityEngine.Audio.AudioMixerSnapshot();
@@ -268,13 +285,15 @@ public class HeroTests : EngineFixture
         var yes = confirmer.confirm_text_obj.gameObject.AddComponent<Button>();
         yes.onClick.AddListener(confirmer.confirm);
         Host.Frame();
+        Location.Click(4, -1);
+        Host.Run(1.2f);
         Host.SetButton(Buttons.exit, true);
         Host.Frame();
         Assert.Equal(0, Time.timeScale);
 
         exit.onClick.Invoke();
         Host.Frame();
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
         Assert.False(File.Exists(Path.Combine(save_dir, "save.file")));
 
         yes.onClick.Invoke();
@@ -284,6 +303,18 @@ public class HeroTests : EngineFixture
         Assert.NotNull(GameObject.Find("main_menu"));
         Assert.True(GameMaster.instance.loading);
         Assert.Equal(1, Time.timeScale);
+
+        // Continue, in this run and after a restart: the hero stands where the game was saved.
+        for (int run = 0; run < 2; run++)
+        {
+            SceneManager.LoadScene(Storage.Instance.data.cur_location);
+            Host.Frame();
+            Host.Frame();
+            Assert.Equal(4f, MainCharacter.Instance.transform.position.x, 3);
+            Host.Reset();
+            Application.persistentDataPath = save_dir;
+            Host.RegisterScene(2, "hall", () => new Location());
+        }
     }
 
     [Fact]

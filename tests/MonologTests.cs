@@ -51,8 +51,11 @@ public class MonologTests : EngineFixture
     {
         Location();
         var skeleton = TestScene.Body(hero.gameObject, new SkeletonData().Add("idle", 1).Add("earth_off", 1)
-            .Add("lipsing_1", .1f).Add("lipsing_2", .1f).Add("lipsing_3", .1f).Add("lipsing_4", .1f)).anim_list[0].skeletonAnimation;
+            .Add("lipsing_1", .1f).Add("lipsing_2", .1f).Add("lipsing_3", .1f).Add("lipsing_4", .1f).Add("walk10", 1)).anim_list[0].skeletonAnimation;
         hero.monologManager.lipsing = hero.gameObject;
+        var move = hero.characterMovement = hero.gameObject.AddComponent<CharacterMovement>();
+        move.speed = 4;
+        move.force_walk_anim_ = "";
         var door = new GameObject("door").AddComponent<MonologAction>();
         door.monolog = Json("mono_door", door1 + " " + door2);
         door.cutscene_monolog = false;
@@ -90,6 +93,19 @@ public class MonologTests : EngineFixture
         Click();
         Assert.False(Shows(bubble));
         Assert.False(ActionsManager.Instance.haveCurAction());
+
+        // A second monolog that walks the hero close, chosen by a click, starts once he is there.
+        var window = new GameObject("window").AddComponent<MonologAction>();
+        window.monolog = Json("mono_window", door1);
+        window.need_walk_close_ = true;
+        window.pos = new Vector2(2, 0);
+        Host.SetMouseButton(0, true);
+        window.self_execute();
+        Host.Frame();
+        Host.SetMouseButton(0, false);
+        Host.Run(1);
+        Assert.Equal(door1, bubble_text.text);
+        Assert.True(Shows(bubble));
     }
 
     [Fact]

@@ -105,7 +105,8 @@ public class QuickTimeTests : EngineFixture
     public void NoClickBeforeTheReactionTimeMisses()
     {
         Build();
-        actions.call_action(Action("quick", Zones(40, 60)));
+        var quick = Action("quick", Zones(40, 60), Zones(0, 100));
+        actions.call_action(quick);
         bar.SendMessage("onShow");
         Host.Run(4.9f);
         Assert.True(Shown);
@@ -113,6 +114,10 @@ public class QuickTimeTests : EngineFixture
         Assert.False(Shown);
         bar.SendMessage("onHide");
         Assert.Equal(new[] { "quick", "miss" }, ran);
+
+        // A retry starts at the first round, not at the one the miss left queued.
+        actions.call_action(quick);
+        Assert.Equal(60, bar.green_zones[0].end);
     }
 
     [Theory]

@@ -137,7 +137,7 @@ public class SceneHelpersTests : EngineFixture
 		Assert.Equal(0.5f, bus.anim.GetFloat("speed"));
 	}
 
-	// spine_anim_ofset sets track 0's time to its offset; Silluet starts looping "blinking" on track 1 within the first second.
+	// spine_anim_ofset sets track 0's time to its offset; Silluet starts looping "blinking" on track 1 within the first second, and does nothing without a skeleton.
 	[Fact]
 	public void SpineTracksStartAtTheirOffsets()
 	{
@@ -145,7 +145,9 @@ public class SceneHelpersTests : EngineFixture
 		(skel.skeletonData, skel.AnimationName, skel.loop) = (new SkeletonData().Add("idle", 2).Add("blinking", 1), "idle", true);
 		skel.gameObject.AddComponent<spine_anim_ofset>().offset = 0.4f;
 		skel.gameObject.AddComponent<Silluet>();
+		Add<Silluet>("no_skeleton");
 		Host.Frame();
+		Assert.DoesNotContain(Debug.logs, l => l.Contains("Exception"));
 		Assert.Equal(0.4f + 1 / 60f, skel.AnimationState.GetCurrent(0).TrackTime, 4);
 		var blink = skel.AnimationState.GetCurrent(1);
 		Assert.Equal(("blinking", true), (blink.Animation.Name, blink.Loop));
@@ -188,7 +190,7 @@ public class SceneHelpersTests : EngineFixture
 		Assert.Equal(1, raised);
 	}
 
-	// ComplexAnimationEvents, SceneEvents, CallEvent and MenuButton run their inspector events by name, on call or on disable.
+	// ComplexAnimationEvents, SceneEvents, CallEvent, MenuButton and babka_dead run their inspector events by name, on call, on disable or on the animation event.
 	[Fact]
 	public void EventRelaysRunTheirInspectorEvents()
 	{
@@ -202,6 +204,8 @@ public class SceneHelpersTests : EngineFixture
 		Add<CallEvent>().event_ = Ev(100);
 		var menu = Add<MenuButton>();
 		menu.event_ = Ev(10000);
+		var babka = Add<babka_dead>();
+		babka.event_ = Ev(100000);
 		Host.Frame();
 		complex.call_complex_event("open");
 		complex.call_complex_event("nothing");
@@ -213,6 +217,8 @@ public class SceneHelpersTests : EngineFixture
 		Assert.True(complex.anim.GetBool("go"));
 		menu.gameObject.SetActive(false);
 		Assert.Equal(10111, n);
+		babka.SendMessage("onDead");
+		Assert.Equal(110111, n);
 	}
 
 	// WaitBeforeAction runs its action through ActionsManager after wait_time, unless stopped first.
