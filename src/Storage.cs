@@ -229,6 +229,8 @@ public class Storage : MonoBehaviour {
     public void start_new() {
         Instance.data = new DataS();
         Instance.save_data = new DataS();
+        if (GameMaster.instance != null)
+            GameMaster.instance.set_pos(Vector2.zero, 0);
     }
 
     /// <summary>

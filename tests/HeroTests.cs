@@ -311,6 +311,16 @@ public class HeroTests : EngineFixture
             Host.Frame();
             Host.Frame();
             Assert.Equal(4f, MainCharacter.Instance.transform.position.x, 3);
+            if (run == 1)
+            {
+                // A new game in the same run: the hero stands where the scene puts him.
+                Storage.Instance.delete();
+                Storage.Instance.start_new();
+                SceneManager.LoadScene(2);
+                Host.Frame();
+                Host.Frame();
+                Assert.Equal(0f, MainCharacter.Instance.transform.position.x, 3);
+            }
             Host.Reset();
             Application.persistentDataPath = save_dir;
             Host.RegisterScene(2, "hall", () => new Location());
