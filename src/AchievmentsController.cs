@@ -20,6 +20,7 @@ public class AchievmentsController : SingletonConstant<AchievmentsController>
         if (SingletonConstant<AchievmentsController>.Instance != this)
             {
                 Destroy(this);
+                return;
             }
         foreach (Achievment ach in achievments)
          {

@@ -132,6 +132,7 @@ public class ActionsManager : Singleton<ActionsManager>
 			if(player.characterMovement.inProcess)
 			{
 				player.characterMovement.stop_move();
+				walkToAction = false;
 				self_call_action(darkZone.action);
 			}
 			return true;
@@ -149,6 +150,7 @@ public class ActionsManager : Singleton<ActionsManager>
 		bool walk_right = player.characterMovement.isWalkRight(mouse_pos);
 		if (darkZone != null && darkZone.check(walk_right))
 		{
+			walkToAction = false;
 			self_call_action(darkZone.action);
 			return true;
 		}

@@ -70,6 +70,8 @@ public class ActiveObject : MonoBehaviour
     private void OnDestroy()
     {
         destroyed = true;
+        if (highlighter != null)
+            Destroy(highlighter);
     }
 
     /// <summary>

@@ -62,6 +62,9 @@ public class AnimationsManager : Singleton<AnimationsManager>, Ilipsing {
         if (disableLipsing) {
             return;
         }
+        if (lipsing_en != null) {
+            StopCoroutine(lipsing_en);
+        }
         lipsing_en = lipsing_process();
         StartCoroutine(lipsing_en);
     }
@@ -192,7 +195,7 @@ public class AnimationsManager : Singleton<AnimationsManager>, Ilipsing {
     /// <summary>
     /// Leaves anim_sate unchanged, so completion does not return the character to idle.
     /// finishCallback runs on the next Complete from this state on any track, whatever the
-    /// animation, and is then cleared.
+    /// animation, and is cleared before it runs, so it may start the next one.
     /// </summary>
     public void perform_simple_animation(string anim_name, bool loop = false, Func callback = null) {
         lastAnimName = anim_name;
@@ -340,8 +343,9 @@ public class AnimationsManager : Singleton<AnimationsManager>, Ilipsing {
         }
 
         if (finishCallback != null) {
-            finishCallback();
+            Func finished = finishCallback;
             finishCallback = null;
+            finished();
         }
     }
 

@@ -44,8 +44,8 @@ public class BombPuzzleSliderCircle : MonoBehaviour, IPointerClickHandler
     void onComplete()
     {
         // The result counts as correct when the final z angle is within 1 degree of
-        // right_rotation. Euler z lies in [0,360), so right_rotation must be given in that range.
-        manager.circle_rotated(circle_name, Mathf.Abs(gameObject.transform.rotation.eulerAngles.z - right_rotation) < 1);
+        // right_rotation, either side, so 359.9 meets a right_rotation of 0.
+        manager.circle_rotated(circle_name, Mathf.Abs(Mathf.Repeat(gameObject.transform.rotation.eulerAngles.z - right_rotation + 180, 360) - 180) < 1);
         active = false;
     }
 }

@@ -35,6 +35,7 @@ public class BombPuzzleSliderSlide: MonoBehaviour , IPointerDownHandler, IPointe
         if (x >= middle)
         {
             win();
+            return;
         }
         rect.position = new Vector3(x, pos.y, pos.z);
     }

@@ -51,7 +51,7 @@ public class CameraShaker : Singleton<CameraShaker> {
     /// with duration 1: gains rise while timeLeft &gt; 0.8, stay full until 0.2, then fade to 0.
     /// </summary>
     IEnumerator shake_process (float duration, float amplitude = 0f, float frequency = 0f) {
-        timeLeft = duration;
+        float timeLeft = duration;
         
         amplitude = amplitude == 0 ? ShakeAmplitude : amplitude;
         frequency = frequency == 0 ? ShakeFrequency : frequency;

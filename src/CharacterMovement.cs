@@ -172,6 +172,7 @@ public class CharacterMovement : MonoBehaviour
 
   public void move_to_point_smile(float x)
   {
+    callback = null;
     inProcess = true;
     var pos = new Vector3(x, init_y, 0);
     lastPos = pos;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 
 /// <summary>
-/// Each click turns one ring by 45 degrees. The puzzle is won when every ring's z euler angle is at
-/// most 1 degree.
+/// Each click turns one ring by 45 degrees. The puzzle is won when every ring's z euler angle is
+/// within 1 degree of zero, either side.
 /// </summary>
 public class CirclePuzzle : MonoBehaviour
 {
@@ -133,7 +133,7 @@ public class CirclePuzzle : MonoBehaviour
     bool check_solution()
     {
         foreach(var circle in circles) {
-            if(Mathf.Abs(circle.transform.rotation.eulerAngles.z) > 1) {
+            if(Mathf.Abs(Mathf.Repeat(circle.transform.rotation.eulerAngles.z + 180, 360) - 180) > 1) {
                 return false;
             }
         }

@@ -12,7 +12,7 @@ public class ConfirmAction : CommonAction {
     /// Confirming invokes event_. Declining reports the action finished to ActionsManager.
     /// </summary>
     public override void execute() {
-        Confirmer.Instance.show_confirmer(text, onConirm, action_finished);
+        Confirmer.Instance.show_confirmer(text, onConirm, action_finished, confrim_text, decline_text);
     }
 
     public void onConirm () {

@@ -23,14 +23,14 @@ public class Confirmer : Singleton<Confirmer>
     public void Start()
     {
         // The button texts present at start become the defaults used when show_confirmer gets null
-        // texts.
+        // or empty texts.
         confirm_text = confirm_text_obj.text;
         decline_text = decline_text_obj.text;
     }
 
     public void show_confirmer(string message, Func onConfirm, Func onDecline = null, string confirm_text=null, string decline_text=null)
     {
-        if (confirm_text != null)
+        if (!string.IsNullOrEmpty(confirm_text))
         {
             confirm_text_obj.text = Localization.tr(confirm_text);
         } else
@@ -38,7 +38,7 @@ public class Confirmer : Singleton<Confirmer>
             confirm_text_obj.text = Localization.tr(this.confirm_text);
         }
 
-        if (decline_text != null)
+        if (!string.IsNullOrEmpty(decline_text))
         {
             decline_text_obj.text = Localization.tr(decline_text);
         }

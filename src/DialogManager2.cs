@@ -168,8 +168,10 @@ public class DialogManager2 : Singleton<DialogManager2> {
 	        anim.SetBool("isOpen", true);
         }else{
             anim.SetBool("isOpen", false);
-            // Animator and content stay on for 0.7 seconds so the closing animation can play.
+            // Animator and content stay on for 0.7 seconds so the closing animation can play, and
+            // stay on if a dialog opens again meanwhile.
             Singleton<Utils>.Instance.setTimeOut(()=>{
+                if (this.isOpen) return;
                 anim.enabled = false;
                 content.SetActive(false);
             }, .7f);

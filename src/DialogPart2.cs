@@ -246,7 +246,7 @@ public class DialogPart2 {
 	/// </summary>
 	public int devide_into_sentences_test(string text) {
 		string input = text;
-		string pattern = @"[^\.\!\?\…\)\,]*[\.\!\?\…\)\,]";
+		string pattern = @"[^\.\!\?\…\)\,]*(?:[\.\!\?\…\)\,]|.$)";
 
 		MatchCollection matches = Regex.Matches(input, pattern);
 		string results = "";

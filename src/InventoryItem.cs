@@ -99,8 +99,8 @@ public class InventoryItem : MonoBehaviour,
                 rotate(-amount, time);
                 yield return new WaitForSeconds(time);
             }
-            //reset angle
-            iTween.RotateTo(gameObject, new Vector3(0, 0, 0), time);
+            //reset angle to the first tilt, so later cycles swing around zero too
+            iTween.RotateTo(gameObject, new Vector3(0, 0, -amount/2), time);
             yield return new WaitForSeconds(time * 10);
         }
     }

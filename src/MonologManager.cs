@@ -179,6 +179,9 @@ public class MonologManager : MonoBehaviour
     }
 
     public void forced_close() {
+        if (process_en != null) StopCoroutine(process_en);
+        lipsingManager?.stop_lipsing();
+        text_parts.Clear();
         Finish();
     }
 
@@ -207,12 +210,12 @@ public class MonologManager : MonoBehaviour
         this.cutscene_monolog = cutscene_monolog;
         loadDialog(name);
         init_monolog();
-        showReplica(true);
         anim.SetBool("show", true);
         
         if (!self_deactivate) {
             Singleton<CustomCursor>.Instance.setCursorLkm(cursor_priorities.monolog);
         }
+        showReplica(true);
     }
 
     /// <summary>

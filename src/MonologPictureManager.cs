@@ -184,12 +184,12 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
 
         loadDialog(textAsset);
         init_monolog();
-        showReplica(true);
         anim.SetBool("show", true);
         
         this.callback = callback;
 
         Singleton<CustomCursor>.Instance.setCursorLkm(cursor_priorities.ui_area);
+        showReplica(true);
     }
 
     private void Finish() {

@@ -172,7 +172,7 @@ public class PostEffectManager : MonoBehaviour
 
     Color get_cur_color()
     {
-        if (!color_available)
+        if (!color_available || !color_process)
             return UnityEngine.Color.white ;
         return colorAdjustmentsVariants[color_id];
     }

@@ -146,7 +146,7 @@ public class PostEffectManagerLift : MonoBehaviour
 
     Color get_cur_color()
     {
-        if (!color_available)
+        if (!color_available || !color_process)
             return UnityEngine.Color.white;
         return colorAdjustmentsVariants[color_id];
     }

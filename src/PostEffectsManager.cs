@@ -1,8 +1,9 @@
 using UnityEngine;
+using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 
 /// <summary>
-/// Reads the FilmGrain component on start.
+/// Reads the film grain from the volume profile on start.
 /// </summary>
 public class PostEffectsManager : MonoBehaviour
 {
@@ -10,7 +11,7 @@ public class PostEffectsManager : MonoBehaviour
 
     void Start()
     {
-        var film_grain = GetComponent<FilmGrain>();
+        GetComponent<Volume>().profile.TryGet<FilmGrain>(out grain);
     }
 
     // Update is called once per frame

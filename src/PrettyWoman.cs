@@ -20,9 +20,11 @@ public class PrettyWoman : MonoBehaviour, Ilipsing
     IEnumerator lipsing_en;
     public void start_lipsing()
     {
+        if (lipsing_en != null)
+            StopCoroutine(lipsing_en);
         lipsing_en = lipsing_process();
         // Keeps the enumerator so stop_lipsing can stop this exact coroutine; calling start twice
-        // loses the first handle.
+        // stops the first run above.
         StartCoroutine(lipsing_en);
     }
 

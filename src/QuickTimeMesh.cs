@@ -138,6 +138,7 @@ public class QuickTimeMesh : MaskableGraphic
 		result = quickTimeResult.none;
 
 		anim.SetBool("runner_green", false);
+		anim.SetBool("error", false);
 		time_passes = 0;
 		time_passed = 0;
 		right = true;
@@ -247,7 +248,7 @@ public class QuickTimeMesh : MaskableGraphic
 		float runner_coord = Mathf.Lerp(runner_position.x, runner_position.y, current_value / 100);
 		runner.anchoredPosition = new Vector3(runner_coord, runner.anchoredPosition.y);	
 
-		if (Input.GetMouseButtonDown(0)) {
+		if (active && Input.GetMouseButtonDown(0)) {
 			check_click();
 		}
 	}

@@ -20,7 +20,7 @@ public class RecordedAction : UUID {
         if (test) {
             event_?.Invoke();
         }
-        if (used_id()) {
+        else if (used_id()) {
             event_?.Invoke();
         }
     }

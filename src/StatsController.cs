@@ -29,13 +29,15 @@ public class StatsController : SingletonConstant<StatsController>
     }
 
     /// <summary>
-    /// Unknown stat names are ignored; the new value is based on the copy from the last frame.
+    /// Unknown stat names are ignored; the new value is based on the local copy, which is kept
+    /// up to date so a second increment in the same frame adds to the first.
     /// </summary>
     public void increment (string stat_name, int inc_val = 1)
     {
         if (!stats_list.ContainsKey(stat_name))
             return;
         var stat_cur_value = stats_list[stat_name];
+        stats_list[stat_name] = stat_cur_value + inc_val;
         Steamworks.SteamUserStats.SetStat(stat_name, stat_cur_value + inc_val);
         Steamworks.SteamUserStats.StoreStats();
     }

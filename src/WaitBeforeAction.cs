@@ -12,7 +12,8 @@ public class WaitBeforeAction : MonoBehaviour
 
     IEnumerator waiter;
     public void start_wait(){
-        // The enumerator is kept so stop_waiter can stop this exact run.
+        // A pending run is stopped first; the enumerator is kept so stop_waiter can stop this exact run.
+        stop_waiter();
         waiter = execute();
         StartCoroutine(waiter);
     }

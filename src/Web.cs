@@ -20,7 +20,7 @@ public class Web : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (bind_object != null || bind_object.transform.position != last_pos){
+        if (bind_object != null && bind_object.transform.position != last_pos){
             var cur_dist = Vector3.Distance(transform.position, bind_object.transform.position);
             last_pos = bind_object.transform.position;
             // At the start distance this is 0.8, so x is 1.25 times the start scale; at double the

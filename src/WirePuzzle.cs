@@ -261,8 +261,8 @@ public class WirePuzzle : Singleton<WirePuzzle>
         }, null, null, null);
     }
     /// <summary>
-    /// Plugged wires stay where they are; only the wire in hand returns to its button. The timer
-    /// stops so closed time is not counted.
+    /// Plugged wires stay where they are; only the wire in hand returns to its button, freeing
+    /// the hole it was taken from. The timer stops so closed time is not counted.
     /// </summary>
     public void exit() {
         event_?.Invoke();
@@ -272,6 +272,11 @@ public class WirePuzzle : Singleton<WirePuzzle>
         cursor.clearCursor(cursor_priorities.ui_active_element);
 
         if (selected_wire != null) {
+            if (wire_button_area_dict.TryGetValue(selected_wire, out WireAreaDetector prev_area)) {
+                wire_area_button_dict.Remove(prev_area);
+                wire_button_area_dict.Remove(selected_wire);
+                solCon.check(prev_area);
+            }
             selected_wire.set_area();
             selected_wire.deselect();
         }

@@ -263,5 +263,11 @@ public class BombPuzzleTests : EngineFixture
         TurnCircle(1, PointerEventData.InputButton.Right);
         Host.Run(1.7f);
         Assert.False(CasingOpen);
+        // a target of 0 is met just under 360
+        circles[0].right_rotation = 0;
+        circles[0].transform.eulerAngles = new Vector3(0, 0, 89.99f);
+        TurnCircle(0, PointerEventData.InputButton.Right);
+        Host.Run(1.1f);
+        Assert.True(Singleton<BombPuzzleSliders>.Instance.circleAnim.GetBool("c1"));
     }
 }

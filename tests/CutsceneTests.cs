@@ -69,6 +69,14 @@ public class CutsceneTests : EngineFixture
         Host.Frame();
         actions.call_action(cs);
         Assert.False(actions.actionActive || actions.cutscene_active);
+        cs.self_execute();
+        Assert.False(actions.actionActive);
+        var t = Thing("t");
+        t.actions = new Actions { look_obj = cs.gameObject };
+        Host.Frame();
+        actions.lastActiveObject = t;
+        actions.select_action(explorer_action.look);
+        Assert.False(actions.actionActive);
     }
 
     // The other senders: animator trigger, lift doors, sound, hero animation completion, animation event.

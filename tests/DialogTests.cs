@@ -110,6 +110,11 @@ public class DialogTests : EngineFixture
         Click();
         Assert.False(manager.isOpen);
         Assert.False(ActionsManager.Instance.haveCurAction());
+        // Reopened while the closing animation plays, the window keeps its content.
+        granny.self_execute();
+        Host.Run(1);
+        Assert.True(manager.content.activeSelf);
+        manager.close();
         Host.Run(1);
         Assert.False(manager.content.activeSelf);
         Assert.Empty(Shown(""));

@@ -164,9 +164,29 @@ public class HeroTests : EngineFixture
         Assert.Equal(x, loc.hero.transform.position.x);
         Assert.Equal(2, Storage.Instance.get("too_dark"));
 
+        // An action beyond the zone: the zone's action runs instead, then floor clicks walk again.
+        var far = Location.Anim("far", "look");
+        far.need_walk_close_ = true;
+        far.pos = new Vector2(5, -2);
+        loc.actions.call_action(far);
+        Host.Run(1);
+        Assert.Equal(3, Storage.Instance.get("too_dark"));
+
         Location.Click(-4, -1);
         Host.Run(2);
         Assert.Equal(-4f, loc.hero.transform.position.x, 3);
+
+        // Same when the zone stops the walk to it.
+        var c = loc.hero.GetComponent<Collider2D>();
+        zone.gameObject.SendMessage("OnTriggerExit2D", c);
+        loc.actions.call_action(far);
+        Host.Run(0.2f);
+        zone.gameObject.SendMessage("OnTriggerEnter2D", c);
+        Host.Run(1);
+        Location.Click(-6, -1);
+        Host.Run(1);
+        Assert.Equal(-6f, loc.hero.transform.position.x, 3);
+        Assert.Equal(0, Storage.Instance.get("far"));
     }
 
     ActiveObject Box()

@@ -106,6 +106,14 @@ public class MonologTests : EngineFixture
         Host.Run(1);
         Assert.Equal(door1, bubble_text.text);
         Assert.True(Shows(bubble));
+
+        // A forced close drops the monolog's other parts and its timer.
+        ActionsManager.Instance.forced_call_action(door);
+        Host.Run(3);
+        ActionsManager.Instance.forced_call_action(door);
+        Assert.Equal(door1, bubble_text.text);
+        Host.Run(3);
+        Assert.False(Next(bubble));
     }
 
     [Fact]
@@ -230,6 +238,7 @@ public class MonologTests : EngineFixture
         int jumped = 0;
         var action = new GameObject("window").AddComponent<ConfirmAction>();
         action.text = "Прыгнуть в окно?";
+        action.decline_text = "Остаться";
         action.event_ = new UnityEvent();
         action.event_.AddListener(() => jumped++);
         Host.Frame();
@@ -237,6 +246,7 @@ public class MonologTests : EngineFixture
         action.self_execute();
         Assert.Equal("Прыгнуть в окно?", confirmer.message_text_obj.text);
         Assert.Equal("Да", confirmer.confirm_text_obj.text);
+        Assert.Equal("Остаться", confirmer.decline_text_obj.text);
         Assert.True(Shows(confirmer));
         (yes ? confirmer.confirm_text_obj : confirmer.decline_text_obj).GetComponent<Button>().onClick.Invoke();
         Assert.False(Shows(confirmer));

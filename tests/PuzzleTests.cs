@@ -134,6 +134,11 @@ public class PuzzleTests : EngineFixture
         Host.Run(1.05f);
         Assert.Equal((before[0] + 45) % 360, Angle(0), 2);
         Assert.Equal(before.Skip(1), Enumerable.Range(1, 4).Select(Angle));
+        // a ring left just under 360 counts as aligned
+        foreach (var c in circle.circles) c.transform.eulerAngles = Vector3.zero;
+        circle.circles[0].transform.eulerAngles = new Vector3(0, 0, 44.99f);
+        ClickRing(0, 1);
+        Assert.Equal(1, Storage.Instance.get("circles_done"));
 
         Host.Reset();
         Application.persistentDataPath = save_dir;

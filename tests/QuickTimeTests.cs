@@ -137,6 +137,7 @@ public class QuickTimeTests : EngineFixture
         Assert.Equal(result != "hit", bar.anim.GetBool("error"));
         Finish();
         Assert.Equal(new[] { "quick", result }, ran);
+        Assert.False(bar.anim.GetBool("error"));
     }
 
     [Fact]

@@ -76,7 +76,7 @@ public class SceneHelpersTests : EngineFixture
 		Assert.Equal(new Vector2(t * 0.5f + 1, t * 0.25f), rend.material.GetTextureOffset("_BaseMap"));
 	}
 
-	// Web stretches on x against its starting distance: 1.25 times at the start, 2.5 times at double the distance.
+	// Web stretches on x against its starting distance: 1.25 times at the start, 2.5 times at double the distance; unbound, it stays.
 	[Fact]
 	public void WebStretchesAsItsBoundObjectMoves()
 	{
@@ -88,6 +88,9 @@ public class SceneHelpersTests : EngineFixture
 		fly.transform.position = new Vector3(0, 4, 0);
 		Host.Frame();
 		Assert.Equal(2.5f, web.transform.localScale.x, 4);
+		web.bind_object = null;
+		Host.Frame();
+		Assert.DoesNotContain(Debug.logs, l => l.Contains("Exception"));
 	}
 
 	// The dog patrols, turning at each end, until start_barking stops it at bark_pos; bark raises its event.

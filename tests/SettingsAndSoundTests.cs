@@ -109,7 +109,7 @@ public class SettingsAndSoundTests : EngineFixture
 		Assert.Equal(expected, s.slider.value, 4);
 	}
 
-	// Job 26: stats are seeded, set on Steam from the last copy, refreshed each frame, and a stats watch value reports progress once.
+	// Job 26: stats are seeded, set on Steam from the kept copy, refreshed each frame, and a stats watch value reports progress once.
 	[Fact]
 	public void StatsFollowSteamAndDriveAchievmentProgressOnce()
 	{
@@ -120,7 +120,7 @@ public class SettingsAndSoundTests : EngineFixture
 		Host.Frame();
 		stats.increment("levels");
 		stats.increment("unknown");
-		Assert.Equal(0, stats.get("levels"));
+		Assert.Equal(1, stats.get("levels"));
 		Host.Frame();
 		Assert.Equal(1, stats.get("levels"));
 		Storage.Instance.assign("counters", "level", 1);

@@ -16,7 +16,8 @@ public class WalkAndAnimationTests : EngineFixture
     // The hero as the location scene holds him: movement, animation manager and one skeleton child.
     void BuildHero()
     {
-        hero = TestScene.Hero(TestScene.HeroData().Add("take", 1, (0.6f, "anim_finished")));
+        hero = TestScene.Hero(TestScene.HeroData().Add("take", 1, (0.6f, "anim_finished"))
+            .Add("walk8_smile", 1).Add("shlep_butt", 0.3f, (0.3f, "")));
         movement = hero.characterMovement;
         anims = hero.GetComponent<AnimationsManager>();
         body = hero.GetComponentInChildren<SkeletonAnimation>();
@@ -48,11 +49,23 @@ public class WalkAndAnimationTests : EngineFixture
         Assert.Equal(3f, hero.transform.position.x, 3);
         Assert.Equal(0f, hero.transform.position.y, 3);
 
+        // A smile walk after it runs no earlier callback.
+        arrived = false;
+        movement.move_to_point_smile(2);
+        Host.Run(0.7f);
+        Assert.False(arrived);
+
         // Walking back turns the hero left.
         movement.move_to_point(new Vector3(-1, 0, 0));
         Assert.False(anims.isRight());
         Host.Run(1.1f);
         Assert.Equal(-1f, hero.transform.position.x, 3);
+
+        // A finish callback may start the next simple animation with its own.
+        int n = 0;
+        anims.perform_simple_animation("take", false, () => anims.perform_simple_animation("take", false, () => n++));
+        Host.Run(2.1f);
+        Assert.Equal(1, n);
         Assert.DoesNotContain(Debug.logs, l => l.Contains("Exception"));
     }
 

@@ -167,6 +167,12 @@ public class WirePuzzleTests : EngineFixture
         Assert.True(red.empty_solution.wire_solution.activeSelf);
         Assert.Equal(sol.inactive_color, Lamp(puzzle_color.red));
         Assert.False(cursor.wire_cursor.enabled);
+        // exit with a plugged wire in hand frees its hole too
+        Plug(red, 2);
+        holes[2].clicked();
+        puzzle.exit();
+        Assert.False(puzzle.isAreaBusy(holes[2]));
+        Assert.Equal(sol.inactive_color, Lamp(puzzle_color.red));
     }
 
     [Fact]
