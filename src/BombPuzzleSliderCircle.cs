@@ -45,7 +45,7 @@ public class BombPuzzleSliderCircle : MonoBehaviour, IPointerClickHandler
     {
         // The result counts as correct when the final z angle is within 1 degree of
         // right_rotation, either side, so 359.9 meets a right_rotation of 0.
-        manager.circle_rotated(circle_name, Mathf.Abs(Mathf.Repeat(gameObject.transform.rotation.eulerAngles.z - right_rotation + 180, 360) - 180) < 1);
+        manager.circle_rotated(circle_name, Mathf.Abs(Mathf.DeltaAngle(gameObject.transform.rotation.eulerAngles.z, right_rotation)) < 1);
         active = false;
     }
 }

@@ -133,7 +133,7 @@ public class CirclePuzzle : MonoBehaviour
     bool check_solution()
     {
         foreach(var circle in circles) {
-            if(Mathf.Abs(Mathf.Repeat(circle.transform.rotation.eulerAngles.z + 180, 360) - 180) > 1) {
+            if(Mathf.Abs(Mathf.DeltaAngle(circle.transform.rotation.eulerAngles.z, 0)) > 1) {
                 return false;
             }
         }
