@@ -28,9 +28,9 @@ public class Achievment
     public void start_listening()
     {
         // Тут мы задаем прослушку на ивенты, для каждого подключение прослушки, для изменений  в прогрессе
-        string[] arrayStrings = { "counters", "stats" };
+        string[] progress_storages = { "counters", "stats" };
         foreach(Condition cond in condition) {
-            foreach (string storage in arrayStrings) {
+            foreach (string storage in progress_storages) {
                 if (cond.storage == storage) {
                     EventManager.StartListening(storage  + ":" + cond.key, new UnityEngine.Events.UnityAction(onProgress));
                 }
@@ -41,9 +41,9 @@ public class Achievment
     public void stop_listening()
     {
         // Отписка если ачивка уже исполнена
-        string[] arrayStrings = { "counters", "stats" };
+        string[] progress_storages = { "counters", "stats" };
         foreach(Condition cond in condition) {
-            foreach (string storage in arrayStrings) {
+            foreach (string storage in progress_storages) {
                 if (cond.storage == storage) {
                     // A new delegate over the same method compares equal, so this removes the
                     // listener added in start_listening.
@@ -75,13 +75,13 @@ public class Achievment
         {   
             notifications_conditions = new Condition[notifications.Length];
             notifications_rewards = new Reward[notifications.Length];
-            for (int cond = 0; cond < notifications.Length; cond ++)
+            for (int i = 0; i < notifications.Length; i ++)
             {
-                var noteck = notifications[cond];
+                var threshold = notifications[i];
                 // One counter per notification threshold, e.g. id "x", threshold 10 gives
                 // "achivement_x_not_10", so each threshold is reported once.
-                notifications_conditions[cond] = new Condition ("counters", "achivement_" + id + "_not_" + noteck, 1f, "gte");
-                notifications_rewards[cond] = new Reward ("counters", "achivement_" + id + "_not_" + noteck, 1);
+                notifications_conditions[i] = new Condition ("counters", "achivement_" + id + "_not_" + threshold, 1f, "gte");
+                notifications_rewards[i] = new Reward ("counters", "achivement_" + id + "_not_" + threshold, 1);
             }
         }
     }
@@ -104,17 +104,17 @@ public class Achievment
 
     public void check_progress()
     {
-        for (int cond = 0; cond < notifications.Length; cond ++)
+        for (int i = 0; i < notifications.Length; i ++)
         {
-            var noteck = notifications[cond];
-            var condition = notifications_conditions[cond];
+            var threshold = notifications[i];
+            var condition = notifications_conditions[i];
 
             // Reports a threshold once the watched value reaches it, then claims its counter so
             // later events skip it.
-            if (cur_val >= noteck && !condition.Test())
+            if (cur_val >= threshold && !condition.Test())
             {
-                notifications_rewards[cond].Claim();
-                callback_progress(id, noteck, (int)watchValue.value);
+                notifications_rewards[i].Claim();
+                callback_progress(id, threshold, (int)watchValue.value);
             }
         }
     }

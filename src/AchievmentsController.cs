@@ -38,8 +38,8 @@ public class AchievmentsController : SingletonConstant<AchievmentsController>
      {
         if (SteamManager.Initialized)
         {
-            var user = Steamworks.SteamUserStats.IndicateAchievementProgress(name, (uint)notification_border, (uint) final_value);
-            print("Achievment progress - " + name + ", cur_value - " + notification_border + ", max_value - " + final_value + ") : " + user);
+            var indicated = Steamworks.SteamUserStats.IndicateAchievementProgress(name, (uint)notification_border, (uint) final_value);
+            print("Achievment progress - " + name + ", cur_value - " + notification_border + ", max_value - " + final_value + ") : " + indicated);
         }
     }
 

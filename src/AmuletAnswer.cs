@@ -81,16 +81,16 @@ public class AmuletAnswer : Singleton<AmuletAnswer>
     /// </summary>
     public Sprite getSprite(amulet_color color)
     {
-        Sprite out_;
-        color_dict.TryGetValue(color, out out_);
-        return out_;
+        Sprite sprite;
+        color_dict.TryGetValue(color, out sprite);
+        return sprite;
     }
 
     public Sprite getSprite(amulet_shape shape)
     {
-        Sprite out_;
-        shape_dict.TryGetValue(shape, out out_);
-        return out_;
+        Sprite sprite;
+        shape_dict.TryGetValue(shape, out sprite);
+        return sprite;
     }
 
     /// <summary>

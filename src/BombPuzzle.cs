@@ -89,10 +89,10 @@ public class BombPuzzle : Singleton<BombPuzzle>
     {
         foreach(BombPuzzleObj obj in puzzles)
         {
-            bool active = obj.type == cur_type;
-            obj.gameObject.SetActive(active);
+            bool is_current = obj.type == cur_type;
+            obj.gameObject.SetActive(is_current);
             
-            if (active)
+            if (is_current)
             {
                 cur_puzzle = obj.puzzle;
                 cur_puzzle.Activate();

@@ -10,7 +10,7 @@ public class BombPuzzleSliderCircle : MonoBehaviour, IPointerClickHandler
     public float right_rotation;
     BombPuzzleSliders manager;
 
-    Vector3 vector = new Vector3(0, 0, 90);
+    Vector3 quarter_turn = new Vector3(0, 0, 90);
 
     void Start()
     {
@@ -23,11 +23,11 @@ public class BombPuzzleSliderCircle : MonoBehaviour, IPointerClickHandler
             return;
         if (eventData.button == PointerEventData.InputButton.Left)
         {
-            Rotate(vector);
+            Rotate(quarter_turn);
         }
         else if (eventData.button == PointerEventData.InputButton.Right)
         {
-            Rotate(-vector);
+            Rotate(-quarter_turn);
         }
     }
 

@@ -11,7 +11,7 @@ public class BombPuzzleSliderSlide: MonoBehaviour , IPointerDownHandler, IPointe
 
     float min = -3.54f;
     float max = .73f;
-    float middle = .5f;
+    float win_x = .5f;
 
     bool active = true;
 
@@ -32,7 +32,7 @@ public class BombPuzzleSliderSlide: MonoBehaviour , IPointerDownHandler, IPointe
         // Clamped to [-3.54, 0.73] in world units; reaching 0.5 or more snaps the slider to the
         // end and counts as a win.
         float x = Mathf.Clamp(mouse_to_world().x + mOffset.x, min, max);
-        if (x >= middle)
+        if (x >= win_x)
         {
             win();
             return;

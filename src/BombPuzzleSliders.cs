@@ -59,9 +59,9 @@ public class BombPuzzleSliders : Singleton<BombPuzzleSliders>, IBombPuzzle
         green_win = false;
         if (cur_solution.Count != solution.Length)
             return;
-        foreach(string line in solution)
+        foreach(string check_name in solution)
         {
-            if (!cur_solution.Contains(line))
+            if (!cur_solution.Contains(check_name))
                 return;
         }
         green_win = true;

@@ -23,10 +23,10 @@ public class BombTimer :Singleton<BombTimer>
     /// </summary>
     public void show_time(float new_time)
     {
-        int gg = (int)new_time;
-        if (time == gg)
+        int whole_seconds = (int)new_time;
+        if (time == whole_seconds)
             return;
-        time = gg;
+        time = whole_seconds;
         update_ui();
     }
 
@@ -54,13 +54,13 @@ public class BombTimer :Singleton<BombTimer>
         return new float[] { m1, m2, s1, s2 };
     }
 
-    void fill_chars(float[] new_time)
+    void fill_chars(float[] digits)
     {
         // Expects exactly four digit fields; fewer show only part of the time, and more than four
         // throw.
         for(int i = 0; i < chars.Length;i++)
         {
-            chars[i].text = new_time[i].ToString();
+            chars[i].text = digits[i].ToString();
         }
     }
 

@@ -69,9 +69,9 @@ public class BookPuzzleManager : MonoBehaviour
     {
         // Set differences ignore order and duplicates. One missing or one extra book keeps the
         // puzzle unsolved.
-        var to_remove = solution_list.Except(current_solution).ToList();
-        var to_add = current_solution.Except(solution_list).ToList();
+        var missing = solution_list.Except(current_solution).ToList();
+        var extra = current_solution.Except(solution_list).ToList();
 
-        return !to_remove.Any() && !to_add.Any();
+        return !missing.Any() && !extra.Any();
     }
 }

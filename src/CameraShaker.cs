@@ -63,15 +63,15 @@ public class CameraShaker : Singleton<CameraShaker> {
             if (timeLeft > start_time_finish) {
                 var full_part = duration - start_time_finish;
                 // Ramp-in fraction: 0 at timeLeft = duration, 1 at timeLeft = start_time_finish.
-                var cur_string_part = (full_part - (timeLeft - start_time_finish)) / full_part;
-                var cur_amplitude_ = Mathf.Lerp(0, amplitude, cur_string_part);
-                var cur_frequency_ = Mathf.Lerp(0, frequency, cur_string_part);
+                var ramp_progress = (full_part - (timeLeft - start_time_finish)) / full_part;
+                var cur_amplitude_ = Mathf.Lerp(0, amplitude, ramp_progress);
+                var cur_frequency_ = Mathf.Lerp(0, frequency, ramp_progress);
                 update_properites(cur_amplitude_, cur_frequency_);
             } else if (timeLeft < end_time_start) {
                 var full_part = end_time_start;
-                var cur_string_part = (end_time_start - timeLeft) / full_part;
-                cur_amplitude = Mathf.Lerp(amplitude, 0, cur_string_part);
-                cur_frequency = Mathf.Lerp(frequency, 0, cur_string_part);
+                var ramp_progress = (end_time_start - timeLeft) / full_part;
+                cur_amplitude = Mathf.Lerp(amplitude, 0, ramp_progress);
+                cur_frequency = Mathf.Lerp(frequency, 0, ramp_progress);
                 update_properites(cur_amplitude, cur_frequency);
             } else {
                 update_properites(amplitude, frequency);
@@ -112,9 +112,9 @@ public class CameraShaker : Singleton<CameraShaker> {
 
         
         while (timeLeft > 0) {
-            var cur_string_part = (duration - timeLeft) / duration;
-            var cur_amplitude_ = Mathf.Lerp(0, amplitude, cur_string_part);
-            var cur_frequency_ = Mathf.Lerp(0, frequency, cur_string_part);
+            var ramp_progress = (duration - timeLeft) / duration;
+            var cur_amplitude_ = Mathf.Lerp(0, amplitude, ramp_progress);
+            var cur_frequency_ = Mathf.Lerp(0, frequency, ramp_progress);
             update_properites(cur_amplitude_, cur_frequency_);
 
             timeLeft -= Time.deltaTime;

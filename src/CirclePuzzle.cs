@@ -106,11 +106,11 @@ public class CirclePuzzle : MonoBehaviour
         // overlap.
         busy = true;
         var row = get_row(distance);
-        var obj = circles[row];
+        var circle = circles[row];
         var connected_obj = circles[circles_connection[row]];
 
         Vector3 amount = isRight ? right_amount : left_amount;
-        Rotate(obj, amount);
+        Rotate(circle, amount);
     }
 
     Vector3 left_amount = new Vector3(0, 0, 45);
@@ -153,8 +153,8 @@ public class CirclePuzzle : MonoBehaviour
     /// </summary>
     int get_row(float distance) {
         for (int i = 0; i < ranges.Length; i++) {
-            var disntace_ = ranges[i] * transform.localScale.x;
-            if  (distance < disntace_) {
+            var radius = ranges[i] * transform.localScale.x;
+            if  (distance < radius) {
                 return i;
             }
         }

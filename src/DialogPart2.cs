@@ -373,18 +373,18 @@ public class DialogPart2 {
 						string text = choice.text.Length>100 ? choice.short_text : choice.text;
 						// The visited flag is keyed on the string hash of the untranslated choice
 						// text, so the same text in any dialog shares one flag.
-						string hashcode = String.Concat("d_link_",choice.text.GetHashCode());
+						string visited_key = String.Concat("d_link_",choice.text.GetHashCode());
 						TextMeshProUGUI choice_gui = choice_item.GetComponent<TextMeshProUGUI>();
 						choice_gui.text = string.Format("{0}. {1}", choice_num, Localization.tr(text));
 						// Choices already picked before are dimmed using the counter set by the
 						// click listener below.
-						choice_gui.color = Storage.Instance.isSet(hashcode) ? this.text_color[32] : this.text_color[1];
+						choice_gui.color = Storage.Instance.isSet(visited_key) ? this.text_color[32] : this.text_color[1];
 
 						item.SetActive(true);
 						item.transform.SetParent(parent);
-						// The listener captures this loop's choice and hashcode, so each button
+						// The listener captures this loop's choice and visited_key, so each button
 						// selects its own choice and marks it visited.
-						choice_item.GetComponent<Button>().onClick.AddListener(() => {manager.selectReplica(choice, false); new Reward("counters", hashcode, 1f).Claim();});
+						choice_item.GetComponent<Button>().onClick.AddListener(() => {manager.selectReplica(choice, false); new Reward("counters", visited_key, 1f).Claim();});
 
 						RectTransform textTransform = item.gameObject.GetComponent<RectTransform>();
 						textTransform.localScale = Vector3.one;
@@ -435,7 +435,7 @@ public class DialogPart2 {
 	IEnumerator process(string text, int char_id) {
 		text_gui.text = "";
 		char last_char = '8';
-		int id = 0;
+		int shown_length = 0;
 		bool skip = false;
 		foreach (char letter in text.ToCharArray()) {
 			// Characters inside a rich-text tag are skipped so a tag is never cut in half; the
@@ -446,15 +446,15 @@ public class DialogPart2 {
 			if (letter == '>'){
 				skip = false;
 			}
-			id += 1;
+			shown_length += 1;
 			if (!skip){
 				var text_new = new System.Text.StringBuilder();
-				text_new.Append(text.Substring(0, id));
+				text_new.Append(text.Substring(0, shown_length));
 				text_new.Append("<color=#00000000>");
-				text.Substring(id);
+				text.Substring(shown_length);
 				// Color tags in the hidden tail are removed, otherwise they would override the
 				// transparent color and show early.
-				text_new.Append(Regex.Replace(text.Substring(id), "<#\\w+>|<\\/color>", ""));
+				text_new.Append(Regex.Replace(text.Substring(shown_length), "<#\\w+>|<\\/color>", ""));
 				text_new.Append("</color>");
 				text_gui.text = text_new.ToString();
 				// Commas pause longer and sentence ends pause longer still; only other characters

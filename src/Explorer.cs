@@ -21,7 +21,7 @@ public class Explorer : Singleton<Explorer>
     /// Margin kept from the camera's side edges. For a camera spanning x -10 to 10, the menu's x is
     /// clamped to -7.6 to 7.6.
     /// </summary>
-    private float text_size = 2.4f;
+    private float edge_margin = 2.4f;
     private BoxCollider2D camera_border;
 
     public ExplorerElement[] elements;
@@ -230,8 +230,8 @@ public class Explorer : Singleton<Explorer>
         
         Bounds camera_bounds = CameraUtils.OrthographicBounds();
 
-        float lower_bound = camera_bounds.min.x + text_size;
-        float highter_bound = camera_bounds.max.x - text_size;
+        float lower_bound = camera_bounds.min.x + edge_margin;
+        float highter_bound = camera_bounds.max.x - edge_margin;
 
         return new Vector3(Mathf.Clamp(pos.x, lower_bound, highter_bound), pos.y, pos.z);
 

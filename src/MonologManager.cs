@@ -197,7 +197,7 @@ public class MonologManager : MonoBehaviour
     /// The cursor hint and actionFinished are tied to self_deactivate: a self-closing line neither
     /// takes the cursor nor finishes the current action.
     /// </summary>
-    public void startMonolog(TextAsset name, bool cutscene_monolog=false, bool self_deactivate=false, float self_deactive_time=2) {
+    public void startMonolog(TextAsset textAsset, bool cutscene_monolog=false, bool self_deactivate=false, float self_deactive_time=2) {
         skippable = false;
         fix_position();
         if (need_stop) {
@@ -208,7 +208,7 @@ public class MonologManager : MonoBehaviour
         this.self_deactive_time = self_deactive_time;
 
         this.cutscene_monolog = cutscene_monolog;
-        loadDialog(name);
+        loadDialog(textAsset);
         init_monolog();
         anim.SetBool("show", true);
         

@@ -215,7 +215,7 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
 
          char prev_letter = 'o';
 
-        int id = 0;
+        int shown_length = 0;
         bool skip = false;
 
         foreach(char letter in text.ToCharArray()) {
@@ -229,15 +229,15 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
                 skip = false;
             }
 
-            id++;
+            shown_length++;
             if (!skip) {
                 StringBuilder stringBuilder = new StringBuilder();
-                stringBuilder.Append(text.Substring(0, id));
+                stringBuilder.Append(text.Substring(0, shown_length));
                 stringBuilder.Append("<color=#00000000>");
-                text.Substring(id);
+                text.Substring(shown_length);
                 // Colour tags in the hidden tail are stripped so they cannot override the
                 // transparent colour.
-                stringBuilder.Append(Regex.Replace(text.Substring(id), @"<#\w+>|<\/color>", ""));
+                stringBuilder.Append(Regex.Replace(text.Substring(shown_length), @"<#\w+>|<\/color>", ""));
                 stringBuilder.Append("</color>");
                 text_gui.text = stringBuilder.ToString();
                 // Pause lengths: 0.15 s after a comma, 0.3 s for a space after '.' or '!', 0.035 s

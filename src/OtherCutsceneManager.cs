@@ -35,8 +35,8 @@ public class OtherCutsceneManager : MonoBehaviour
     public void execute() {
         step = 0;
         event_list.Clear();
-        foreach(CustomUnityEvent obj in events2) {
-            event_list.Enqueue(obj);
+        foreach(CustomUnityEvent cutscene_event in events2) {
+            event_list.Enqueue(cutscene_event);
         }
         next_step();
     }

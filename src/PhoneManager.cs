@@ -86,8 +86,8 @@ public class PhoneManager : Singleton<PhoneManager>
 
     private void init(){
         // Each layer's script is read from the parent of its object, not from the object itself.
-        foreach (var obj in objLayers){
-            obj.phone_script = obj.obj.transform.parent.GetComponent<IPhoneLayer>();
+        foreach (var layer in objLayers){
+            layer.phone_script = layer.obj.transform.parent.GetComponent<IPhoneLayer>();
         }
     }
 

@@ -36,7 +36,7 @@ public class PictureChanger : MonoBehaviour
 
     void change_sprite()
     {
-        var sprite = random_sprite();
+        var sprite = next_sprite();
         image.sprite = sprite;
         // Width follows the sprite's own pixel width while height stays fixed at 1024, so each
         // sprite keeps its horizontal size.
@@ -44,7 +44,7 @@ public class PictureChanger : MonoBehaviour
     }
 
 
-    private Sprite random_sprite()
+    private Sprite next_sprite()
     {
 
         // Increments before reading, so the first sprite shown by Start is index 1 when there are

@@ -12,17 +12,17 @@ public class PigeonsSounds : MonoBehaviour
     /// </summary>
     public void play_sound(int i = 0)
     {
-        AudioSource source1 = null ;
+        AudioSource chosen_source = null ;
         switch (i)
         {
             case 0:
-                source1 = source; break;
+                chosen_source = source; break;
             case 1:
-                source1 = source2; break;
+                chosen_source = source2; break;
             case 2:
-                source1 = source3; break;
+                chosen_source = source3; break;
         }
-        SoundManager.Instance.play_source_clips(source1, clips, false, 0f, 0f, 0.1f);
+        SoundManager.Instance.play_source_clips(chosen_source, clips, false, 0f, 0f, 0.1f);
 
     }
 }

@@ -201,16 +201,16 @@ public class PostEffectManager : MonoBehaviour
     }
 
 
-    void update_color(float cur_value, ref float color)
+    void update_color(float target, ref float channel)
     {
         // Moves each channel by a fixed velocity per frame, not scaled by deltaTime, so the speed
         // depends on frame rate; e.g. 0.001 per frame takes 1000 frames to go from 1 to 0.
-        if (Mathf.Abs(cur_value - color) < velocity)
-            color = cur_value;
-        else if (color > cur_value)
-            color -= velocity;
-        else if (color < cur_value)
-            color += velocity;
+        if (Mathf.Abs(target - channel) < velocity)
+            channel = target;
+        else if (channel > target)
+            channel -= velocity;
+        else if (channel < target)
+            channel += velocity;
     }
 
     void bring_colors()

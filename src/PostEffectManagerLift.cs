@@ -177,14 +177,14 @@ public class PostEffectManagerLift : MonoBehaviour
     /// Fixed step per frame with a snap once within velocity, so the filter can reach an exact
     /// match with the target colour.
     /// </summary>
-    void update_color(float cur_value, ref float color)
+    void update_color(float target, ref float channel)
     {
-        if (Mathf.Abs(cur_value - color) < velocity)
-            color = cur_value;
-        else if (color > cur_value)
-            color -= velocity;
-        else if (color < cur_value)
-            color += velocity;
+        if (Mathf.Abs(target - channel) < velocity)
+            channel = target;
+        else if (channel > target)
+            channel -= velocity;
+        else if (channel < target)
+            channel += velocity;
     }
 
     void bring_colors()

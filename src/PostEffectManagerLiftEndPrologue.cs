@@ -171,14 +171,14 @@ public class PostEffectManagerLiftEndPrologue : MonoBehaviour
     /// <summary>
     /// Moves a channel a fixed velocity per frame toward the target and snaps once within velocity.
     /// </summary>
-    void update_color(float cur_value, ref float color)
+    void update_color(float target, ref float channel)
     {
-        if (Mathf.Abs(cur_value - color) < velocity)
-            color = cur_value;
-        else if (color > cur_value)
-            color -= velocity;
-        else if (color < cur_value)
-            color += velocity;
+        if (Mathf.Abs(target - channel) < velocity)
+            channel = target;
+        else if (channel > target)
+            channel -= velocity;
+        else if (channel < target)
+            channel += velocity;
     }
 
     void bring_colors()

@@ -139,7 +139,7 @@ public class QuickTimeMesh : MaskableGraphic
 
 		anim.SetBool("runner_green", false);
 		anim.SetBool("error", false);
-		time_passes = 0;
+		passes = 0;
 		time_passed = 0;
 		right = true;
 		if (speed < 0) {
@@ -150,7 +150,7 @@ public class QuickTimeMesh : MaskableGraphic
 		normalize_zones();
 		timer.MakeUpdate(1);
 		// Puts the runner at the left end of its track, matching current_value 0.
-		runner.anchoredPosition = new Vector3(runner_position.x, runner.anchoredPosition.y);
+		runner.anchoredPosition = new Vector3(runner_track_ends.x, runner.anchoredPosition.y);
 
 		SetVerticesDirty();
 		SetMaterialDirty();
@@ -215,7 +215,7 @@ public class QuickTimeMesh : MaskableGraphic
 	public Animator anim;
 	
 	private quickTimeResult result;
-	private int time_passes;
+	private int passes;
 	
 	private QuickTimeAction last_action;
 	
@@ -230,7 +230,7 @@ public class QuickTimeMesh : MaskableGraphic
 		if (right && current_value >= 100 || !right && current_value <= 0) {
 			right = !right;
 			speed *= -1;
-			time_passes ++;
+			passes ++;
 		}
 		time_passed += Time.deltaTime;
 		// Timeout counts as a plain miss and always forces the hide animation.
@@ -245,7 +245,7 @@ public class QuickTimeMesh : MaskableGraphic
 
 		// Maps percent to the runner's x between its two track ends; at 50 it gives (-298.2 +
 		// 250.6) / 2 = -23.8.
-		float runner_coord = Mathf.Lerp(runner_position.x, runner_position.y, current_value / 100);
+		float runner_coord = Mathf.Lerp(runner_track_ends.x, runner_track_ends.y, current_value / 100);
 		runner.anchoredPosition = new Vector3(runner_coord, runner.anchoredPosition.y);	
 
 		if (active && Input.GetMouseButtonDown(0)) {
@@ -253,7 +253,7 @@ public class QuickTimeMesh : MaskableGraphic
 		}
 	}
 
-	private Vector2 runner_position = new Vector2(-298.2f, 250.6f);
+	private Vector2 runner_track_ends = new Vector2(-298.2f, 250.6f);
 
 	/// <summary>
 	/// Stops the round, and marking the rect dirty redraws the bar with the result overlay. A hit

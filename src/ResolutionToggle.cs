@@ -30,7 +30,7 @@ public class ResolutionToggle : MonoBehaviour {
      	resolutions = Screen.resolutions;
 		cur_resolution = Screen.currentResolution;
 
-		int read_id = 0;
+		int option_index = 0;
 		// Walks the list in reverse so the largest sizes come first; duplicates that differ only
 		// in refresh rate are skipped by the dictionary key.
 		for (int i = resolutions.Length - 1; i >= 0; i--) {
@@ -40,13 +40,13 @@ public class ResolutionToggle : MonoBehaviour {
 				screen_resolutions_dict.Add(res_string, res);
 				m_Dropdown.options.Add(new TMP_Dropdown.OptionData(res_string));
 				if (cur_resolution.width == res.width) {
-					id = read_id;
+					id = option_index;
 					// The offset of one assumes one option already exists in the dropdown before
 					// these are added. Matching is by width only, so the last matching width wins.
 					m_Dropdown.value = id + 1;
 				}
 
-				read_id++;
+				option_index++;
 			}
 		}
 

@@ -10,8 +10,8 @@ public class StatsController : SingletonConstant<StatsController>
     /// Seeds every known stat with 0 so increment accepts it before Steam returns values.
     /// </summary>
     void Awake () {
-        foreach(string x in stats_names) {
-            stats_list.Add(x, 0);
+        foreach(string stat_name in stats_names) {
+            stats_list.Add(stat_name, 0);
         }
     }
 
@@ -20,10 +20,10 @@ public class StatsController : SingletonConstant<StatsController>
     /// </summary>
     void Update () {
         int update_val = 0;
-        foreach(string x in stats_names) {
+        foreach(string stat_name in stats_names) {
             if (SteamManager.Initialized) {
-                Steamworks.SteamUserStats.GetStat(x, out update_val);
-                stats_list[x] = update_val;
+                Steamworks.SteamUserStats.GetStat(stat_name, out update_val);
+                stats_list[stat_name] = update_val;
             }
         }
     }

@@ -72,7 +72,7 @@ public class DataS {
 
 
 [Serializable]
-public class Foo<T> {
+public class SerializableList<T> {
     public List<T> list = new List<T>();
 }
 
@@ -207,9 +207,9 @@ public class Storage : MonoBehaviour {
     {
 
         save_prepare(save_location, save_position);
-		DataContractSerializer bf = new DataContractSerializer(typeof(DataS));
+		DataContractSerializer serializer = new DataContractSerializer(typeof(DataS));
 		FileStream file = File.Create(Application.persistentDataPath + "/save.file");
-		bf.WriteObject(file, Instance.data);
+		serializer.WriteObject(file, Instance.data);
 		save_data = DeepCopy.CreateCopy(data);
 		file.Close();
         Debug.Log("SAVED");
@@ -240,10 +240,10 @@ public class Storage : MonoBehaviour {
     public void Load() {
 		string path = Application.persistentDataPath + "/save.file";
 		if (File.Exists(path)) {
-			DataContractSerializer bf = new DataContractSerializer(typeof(DataS));
+			DataContractSerializer serializer = new DataContractSerializer(typeof(DataS));
 			FileStream file = File.Open(path, FileMode.Open);
 			try {
-				data = bf.ReadObject(file) as DataS;
+				data = serializer.ReadObject(file) as DataS;
 			} catch (SerializationException) {
 				data = new DataS();
 			}

@@ -25,8 +25,8 @@ public class Web : MonoBehaviour
             last_pos = bind_object.transform.position;
             // At the start distance this is 0.8, so x is 1.25 times the start scale; at double the
             // distance it is 0.4, giving 2.5 times.
-            var new_dist = start_dist/cur_dist * 0.8f;
-            transform.localScale = new Vector3(start_scale.x/new_dist, start_scale.y, start_scale.z);
+            var dist_ratio = start_dist/cur_dist * 0.8f;
+            transform.localScale = new Vector3(start_scale.x/dist_ratio, start_scale.y, start_scale.z);
         }
     }
 }

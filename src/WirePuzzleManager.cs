@@ -63,11 +63,11 @@ public class WirePuzzleSolutionController : Singleton<WirePuzzleSolutionControll
     public void check(WireAreaDetector area){
         var slot = area.slot;
         var color = slot.color;
-        var enabled = slot.check();
+        var correct = slot.check();
         // Slots are grouped by colour so the lamp stays lit while any of them is still correct.
         var slots = map[color];
         
-        if (enabled){
+        if (correct){
             slots.Add(slot);
         }else{
             slots.Remove(slot);

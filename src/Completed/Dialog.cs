@@ -37,10 +37,10 @@ namespace Completed
             if (full_text) return text;
             string txt;
             string pattern = @"^.*?[.?!…](?=\s+(?:$|\p{P}*\p{Lu}))";
-            System.Text.RegularExpressions.Match fm = System.Text.RegularExpressions.Regex.Match(Localization.tr(text), pattern);
-            if (fm.Success)
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(Localization.tr(text), pattern);
+            if (match.Success)
             {
-                txt = fm + "";
+                txt = match + "";
                 if (txt != text) txt += "~";
             }
             else
@@ -65,13 +65,13 @@ namespace Completed
                 if (full_text) return text;
 
                 var limit = 105;
-                var teees = Localization.tr(text);
+                var translated = Localization.tr(text);
                 string pattern = @"[^\.\!\?\…\)\,]*[\.\!\?\…\)\,]";
-                if (teees.Length < limit) return teees;
+                if (translated.Length < limit) return translated;
 
                 string txt = "";
 
-                foreach(System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(teees, pattern)) {
+                foreach(System.Text.RegularExpressions.Match match in System.Text.RegularExpressions.Regex.Matches(translated, pattern)) {
                     // A piece that would exceed the limit is skipped, but later shorter pieces can
                     // still be appended, so gaps are possible.
                     if (match.Success && txt.Length + match.Length < limit )
@@ -206,8 +206,8 @@ namespace Completed
             {
                 return tempDialog;
             }
-            var a = Resources.Load<TextAsset>("jsons/dialogs/" + name);
-            tempDialog = Dialog.CreateFromJSON(a.text);
+            var asset = Resources.Load<TextAsset>("jsons/dialogs/" + name);
+            tempDialog = Dialog.CreateFromJSON(asset.text);
             dialogs.Add(name, tempDialog);
             return tempDialog;
         }
