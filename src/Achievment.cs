@@ -107,11 +107,10 @@ public class Achievment
         for (int i = 0; i < notifications.Length; i ++)
         {
             var threshold = notifications[i];
-            var condition = notifications_conditions[i];
 
             // Reports a threshold once the watched value reaches it, then claims its counter so
             // later events skip it.
-            if (cur_val >= threshold && !condition.Test())
+            if (cur_val >= threshold && !notifications_conditions[i].Test())
             {
                 notifications_rewards[i].Claim();
                 callback_progress(id, threshold, (int)watchValue.value);

@@ -278,7 +278,7 @@ public class ActionsManager : Singleton<ActionsManager>
 
         if (!checkDarkZoneMoveStart(pos))
         {
-            player.characterMovement.move_to_point((Vector3)pos,
+            player.characterMovement.move_to_point(pos,
             onComeCloseToAction);
         }
     }

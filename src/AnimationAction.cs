@@ -52,7 +52,7 @@ public class AnimationAction : CommonAction
     {
         if (pos == Vector2.zero)
         {
-            return (Vector2)Singleton<MainCharacter>.Instance.mouse_pos();
+            return Singleton<MainCharacter>.Instance.mouse_pos();
 
         }
         return pos;

@@ -32,8 +32,7 @@ public class BombTimer :Singleton<BombTimer>
 
     void update_ui()
     {
-        float[] nums = recalc_time();
-        fill_chars(nums);
+        fill_chars(recalc_time());
     }
 
     /// <summary>

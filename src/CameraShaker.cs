@@ -68,8 +68,7 @@ public class CameraShaker : Singleton<CameraShaker> {
                 var cur_frequency_ = Mathf.Lerp(0, frequency, ramp_progress);
                 update_properites(cur_amplitude_, cur_frequency_);
             } else if (timeLeft < end_time_start) {
-                var full_part = end_time_start;
-                var ramp_progress = (end_time_start - timeLeft) / full_part;
+                var ramp_progress = (end_time_start - timeLeft) / end_time_start;
                 cur_amplitude = Mathf.Lerp(amplitude, 0, ramp_progress);
                 cur_frequency = Mathf.Lerp(frequency, 0, ramp_progress);
                 update_properites(cur_amplitude, cur_frequency);

@@ -21,7 +21,7 @@ public class ChoiceAction : CommonAction
     {
         if (pos == Vector2.zero)
         {
-            return (Vector2)Singleton<MainCharacter>.Instance.mouse_pos();
+            return Singleton<MainCharacter>.Instance.mouse_pos();
 
         }
         return pos;

@@ -74,8 +74,7 @@ public class CirclePuzzle : MonoBehaviour
             .ToArray();
         foreach(var circle in circles)
         {
-            var rand = Utils.Rand(vectors);
-            circle.transform.Rotate(rand);
+            circle.transform.Rotate(Utils.Rand(vectors));
         }
     }
 

@@ -82,6 +82,6 @@ public class CommonAction : MonoBehaviour
 
     public virtual Vector2 closePosition()
     {
-        return (Vector2)Singleton<MainCharacter>.Instance.mouse_pos();
+        return Singleton<MainCharacter>.Instance.mouse_pos();
     }
 }

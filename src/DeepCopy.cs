@@ -21,6 +21,6 @@ public static class DeepCopy
             copy = (T)serializer.ReadObject(stream);
             stream.Close();
         }
-        return (T)copy;
+        return copy;
     }
 }

@@ -35,7 +35,7 @@ public class DialogAction : CommonAction
     {
         if (pos == Vector2.zero)
         {
-            return (Vector2)Singleton<MainCharacter>.Instance.mouse_pos();
+            return Singleton<MainCharacter>.Instance.mouse_pos();
 
         }
         return pos;

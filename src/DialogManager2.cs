@@ -307,7 +307,7 @@ public class DialogManager2 : Singleton<DialogManager2> {
         if (!isOpen){
             return;
         }
-        Replica current_replica = (Replica)dialog.getReplica(id);
+        Replica current_replica = dialog.getReplica(id);
         dialogPart = new DialogPart2(this, current_replica, prev_choice);
 		scrollRect.verticalNormalizedPosition = 1f;
 		show_next();

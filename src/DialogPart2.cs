@@ -164,7 +164,7 @@ public class DialogPart2 {
 			have_choices = true;
 		}else{
 			have_choices = false;
-			Choice choice = (Choice)select_single_choice();
+			Choice choice = select_single_choice();
 			if (choice!=null) {
 				devide_into_sentences(Localization.tr(choice.text), 1);
 			}
@@ -451,7 +451,6 @@ public class DialogPart2 {
 				var text_new = new System.Text.StringBuilder();
 				text_new.Append(text.Substring(0, shown_length));
 				text_new.Append("<color=#00000000>");
-				text.Substring(shown_length);
 				// Color tags in the hidden tail are removed, otherwise they would override the
 				// transparent color and show early.
 				text_new.Append(Regex.Replace(text.Substring(shown_length), "<#\\w+>|<\\/color>", ""));

@@ -20,7 +20,7 @@ public class GameMaster : MonoBehaviour
             instance.transform.parent = null;
             // Seeds the position and its scene from saved data only for the first instance; later
             // copies are destroyed before reading it.
-            pos = (Vector2)Storage.Instance.data.position;
+            pos = Storage.Instance.data.position;
             location_num = Storage.Instance.data.cur_location;
             //Sets this to not be destroyed when reloading scene
             DontDestroyOnLoad(instance.gameObject);

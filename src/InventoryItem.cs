@@ -30,7 +30,7 @@ public class InventoryItem : MonoBehaviour,
 
     void Awake()
     {
-        image = (Image)GetComponent<Image>();
+        image = GetComponent<Image>();
         rect = GetComponent<RectTransform>();
         inventoryManager = Singleton<InventoryManager>.Instance;
 

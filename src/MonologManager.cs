@@ -133,12 +133,10 @@ public class MonologManager : MonoBehaviour
     /// long sentence is never cut.
     /// </summary>
     public void devide_into_sentences(string text) {
-        string str = text;
         string pattern = @"[^\.\!\?\…]*[$\.\!\?\…]*";
-        MatchCollection matches = Regex.Matches(str, pattern);
 
         string cur_str = "";
-        foreach(Match match in Regex.Matches(str, pattern)) {
+        foreach(Match match in Regex.Matches(text, pattern)) {
             if (match.Length != 0 && match.Success) {
                 int length = get_length(match.ToString());
                 // An empty part always takes the match, so an oversized sentence becomes its own
@@ -158,8 +156,8 @@ public class MonologManager : MonoBehaviour
 
         // The pattern matches the empty string, so this count is never zero for any input and this
         // branch is never reached.
-        if (Regex.Matches(str, pattern).Count == 0) {
-            text_parts.Enqueue(str);
+        if (Regex.Matches(text, pattern).Count == 0) {
+            text_parts.Enqueue(text);
         }
     }
 
@@ -187,8 +185,7 @@ public class MonologManager : MonoBehaviour
 
     private void init_monolog() {
         foreach(Replica item in dialog.dialog) {
-            string item_text = Localization.tr(item.text);
-            devide_into_sentences(item_text);
+            devide_into_sentences(Localization.tr(item.text));
         }
 
     }

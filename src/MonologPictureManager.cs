@@ -121,15 +121,13 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
     }
 
     public void devide_into_sentences(string text) {
-        string str = text;
         // Also breaks after ')' and ',' so long picture text can split mid-sentence; parts are
         // packed up to 125 visible characters.
         string pattern = @"[^\.\!\?\…\)\,]*[\.\!\?\…\)\,]*";
-        MatchCollection matches = Regex.Matches(str, pattern);  
 
         string cur_str = "";
         int MAX_LENGTH = 125;
-        foreach(Match match in Regex.Matches(str, pattern)) {
+        foreach(Match match in Regex.Matches(text, pattern)) {
             if (match.Length != 0 && match.Success) {
                 // As in the speech version an empty part takes any match, so a first match of 125
                 // or more visible characters stays whole instead of leaving an empty part.
@@ -145,8 +143,8 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
             text_parts.Enqueue(cur_str.Trim());
         }
 
-        if (Regex.Matches(str, pattern).Count == 0) {
-            text_parts.Enqueue(str);
+        if (Regex.Matches(text, pattern).Count == 0) {
+            text_parts.Enqueue(text);
         }
     }
 
@@ -173,8 +171,7 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
     private void init_monolog() {
         
         foreach(Replica item in dialog.dialog) {
-            string item_text = Localization.tr(item.text);
-            devide_into_sentences(item_text);
+            devide_into_sentences(Localization.tr(item.text));
         }
 
     }
@@ -234,7 +231,6 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
                 StringBuilder stringBuilder = new StringBuilder();
                 stringBuilder.Append(text.Substring(0, shown_length));
                 stringBuilder.Append("<color=#00000000>");
-                text.Substring(shown_length);
                 // Colour tags in the hidden tail are stripped so they cannot override the
                 // transparent colour.
                 stringBuilder.Append(Regex.Replace(text.Substring(shown_length), @"<#\w+>|<\/color>", ""));

@@ -46,25 +46,16 @@ public class MonologPictureSelectManager : Singleton<MonologPictureSelectManager
 
         // Choices failing conditions are hidden entirely; those failing disabled_conditions are
         // shown greyed with a note and no click handler.
-        IEnumerable<ChoiceActionEl> choices_enumerable = choices.Where(choice => {
-            return Condition.Test(choice.conditions);
-        });
-
-        using IEnumerator<ChoiceActionEl> enumerator = (choices_enumerable ?? Enumerable.Empty<ChoiceActionEl>()).GetEnumerator();
-               while (enumerator.MoveNext())
-               {
-                   var choice = enumerator.Current;
-               
+        foreach (var choice in choices.Where(choice => Condition.Test(choice.conditions))) {
             bool disabled = !Condition.Test(choice.disabled_conditions);
 
             GameObject obj = GameObject.Instantiate(choice_example);
             GameObject text = obj.transform.Find("TextMeshPro").gameObject;
 
-            string el_text = choice.text;
             string fix_text = disabled ? Localization.tr("(у меня нет нужных вещей)") : "";
             
             // Numbering counts only visible choices, so ids stay consecutive after filtering.
-            text.GetComponent<TextMeshProUGUI>().text = id + ". " + Localization.tr(el_text) + " " + fix_text;
+            text.GetComponent<TextMeshProUGUI>().text = id + ". " + Localization.tr(choice.text) + " " + fix_text;
             text.GetComponent<TextMeshProUGUI>().color = disabled ? disabled_color : normal_color;
             
             obj.SetActive(true);

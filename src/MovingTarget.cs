@@ -12,7 +12,6 @@ public class MovingTarget : MonoBehaviour {
        
 		// World nodes are fixed at Awake, so later moves of this object do not shift them.
 		m_WorldNode = new Vector3[localNodes.Length];
-        float targetSign = Mathf.Sign (transform.localScale.x);
 
         for (int i = 0; i < m_WorldNode.Length; i++) {
 			m_WorldNode [i] = transform.TransformPoint (localNodes [i]);

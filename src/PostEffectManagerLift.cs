@@ -191,7 +191,6 @@ public class PostEffectManagerLift : MonoBehaviour
     {
         var cur_color = get_cur_color();
 
-        var val = colorAdjustments.colorFilter.value;
 
 
         update_color(cur_color.b, ref ca_blue);

@@ -185,7 +185,6 @@ public class PostEffectManagerLiftEndPrologue : MonoBehaviour
     {
         Color cur_color = get_cur_color();
 
-        Color val = colorAdjustments.colorFilter.value;
 
 
         update_color(cur_color.b, ref ca_blue);

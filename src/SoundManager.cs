@@ -94,8 +94,7 @@ public class SoundManager : MonoBehaviour
 			// e.g. (0, 1.05) gives Random.Range(0.95, 1.05).
 			if (lowPitchRange != 0) low = lowPitchRange ;
 			if (highPitchRange != 0) high = highPitchRange;
-			var pitch_ = Random.Range (low, high);
-			source.pitch = pitch_;
+			source.pitch = Random.Range (low, high);
 		}
 
 		// Null or empty clips keep whatever clip the source already holds.
@@ -139,8 +138,7 @@ public class SoundManager : MonoBehaviour
 			var high = this.highPitchRange;
 			if (lowPitchRange != 0) low = lowPitchRange ;
 			if (highPitchRange != 0) high = highPitchRange;
-			var pitch_ = Random.Range (low, high);
-			source.pitch = pitch_;
+			source.pitch = Random.Range (low, high);
 		} 
 		else 
 		{
@@ -244,9 +242,7 @@ public class SoundManager : MonoBehaviour
 		// Out-of-range indices clamp to the first or last clip; an empty array still throws.
 		num = Mathf.Clamp (num, 0, (horror_transition_clips.Length - 1));
 		 
-		var clip = horror_transition_clips [num];
-		
-		play_source (horror_source, clip);
+		play_source (horror_source, horror_transition_clips [num]);
 	}
 
 	public void play_message(talk_ton ton = talk_ton.main_char)
