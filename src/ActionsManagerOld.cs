@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Plain data holder; no shown code builds or reads one.
+/// Plain data holder; nothing builds or reads one.
 /// </summary>
 public class AvailAction
 {
@@ -20,7 +20,7 @@ public class AvailAction
 
 
 /// <summary>
-/// Only creates empty dictionaries; nothing shown adds to them.
+/// Only creates empty dictionaries; nothing adds to them.
 /// </summary>
 public class ActionsManagerOld : MonoBehaviour
 {
