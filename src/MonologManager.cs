@@ -134,9 +134,10 @@ public class MonologManager : MonoBehaviour
     /// </summary>
     public void devide_into_sentences(string text) {
         string pattern = @"[^\.\!\?\…]*[$\.\!\?\…]*";
+        MatchCollection matches = Regex.Matches(text, pattern);
 
         string cur_str = "";
-        foreach(Match match in Regex.Matches(text, pattern)) {
+        foreach(Match match in matches) {
             if (match.Length != 0 && match.Success) {
                 int length = get_length(match.ToString());
                 // An empty part always takes the match, so an oversized sentence becomes its own
@@ -156,7 +157,7 @@ public class MonologManager : MonoBehaviour
 
         // The pattern matches the empty string, so this count is never zero for any input and this
         // branch is never reached.
-        if (Regex.Matches(text, pattern).Count == 0) {
+        if (matches.Count == 0) {
             text_parts.Enqueue(text);
         }
     }

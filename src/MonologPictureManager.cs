@@ -124,10 +124,11 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
         // Also breaks after ')' and ',' so long picture text can split mid-sentence; parts are
         // packed up to 125 visible characters.
         string pattern = @"[^\.\!\?\…\)\,]*[\.\!\?\…\)\,]*";
+        MatchCollection matches = Regex.Matches(text, pattern);
 
         string cur_str = "";
         int MAX_LENGTH = 125;
-        foreach(Match match in Regex.Matches(text, pattern)) {
+        foreach(Match match in matches) {
             if (match.Length != 0 && match.Success) {
                 // As in the speech version an empty part takes any match, so a first match of 125
                 // or more visible characters stays whole instead of leaving an empty part.
@@ -143,7 +144,7 @@ public class MonologPictureManager : Singleton<MonologPictureManager>
             text_parts.Enqueue(cur_str.Trim());
         }
 
-        if (Regex.Matches(text, pattern).Count == 0) {
+        if (matches.Count == 0) {
             text_parts.Enqueue(text);
         }
     }
